@@ -138,7 +138,7 @@ namespace NorriTo
             }
             catch
             {
-                MessageBox.Show("Unable to start ZalbeZa.  Pleaase ensure that ZalbeZa is installed.");
+                MessageBox.Show("Unable to start ZalbeZa.  Please ensure that ZalbeZa is installed.");
             }
             
         }

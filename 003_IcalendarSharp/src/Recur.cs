@@ -242,6 +242,7 @@ namespace IcalendarSharp
         public List<DateTime> GetOccurrences(DateTime start, DateTime end, int maxCount)
         {
             List<DateTime> retVal = new List<DateTime>();
+            maxCount = _count > 0 ? Math.Min(_count, maxCount) : maxCount;
 
             if (_byMonth.Count > 1)
             {
@@ -366,13 +367,13 @@ namespace IcalendarSharp
             if (_until != null && _until < end)
                 end = (DateTime)_until;
 
-            if ((month != null && day != null))
+            if (day != null && (month != null || _frequency == Frequency.Monthly))
             {
                 while (current <= end && retVal.Count < maxCount)
                 {
                     foreach (DateTime date in GetMatchingDates(current.Year, month == null ? current.Month : (int)month, (Day)day, hour == null ? current.Hour : (int)hour, minute == null ? current.Minute : (int)minute, second == null ? current.Second : (int)second))
                     {
-                        if (current >= start && current <= end && !retVal.Contains(date))
+                        if (date >= start && date <= end && !retVal.Contains(date))
                             retVal.Add(date);
                     }
 
@@ -423,7 +424,7 @@ namespace IcalendarSharp
             while (current <= end && retVal.Count < maxCount)
             {
                 int m = month == null ? current.Month : (int)month;
-                int d = monthDay == null ? current.Day : (int)monthDay;
+                int d = monthDay == null ? (_frequency < Frequency.Monthly ? current.Day : start.Day) : (int)monthDay;
 
                 if (d > 0)
                 {
@@ -445,7 +446,7 @@ namespace IcalendarSharp
                     if (current.DayOfWeek != ((Day)day).WeekDay)
                     {
                         int dist = ((int)((Day)day).WeekDay) - (int)current.DayOfWeek;
-                        dist = dist > 0 ? dist : dist + 7;
+                        dist = _frequency == Frequency.Weekly ? ((int)((Day)day).WeekDay - (int)_wkSt + 7) % 7 - ((int)current.DayOfWeek - (int)_wkSt + 7) % 7 : (dist > 0 ? dist : dist + 7);
                         current = current.AddDays(dist);
                     }
                 }

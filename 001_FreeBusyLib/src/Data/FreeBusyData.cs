@@ -516,6 +516,12 @@ namespace FreeBusyLib.Data
                     // whatever its value.
                     if (wasBack2Back)
                     {
+                        // A block starting by the end of the busy run extends the run.
+                        if (fb.Start <= start)
+                        {
+                            if (fb.Stop > start) { start = fb.Stop; }
+                            continue;
+                        }
                         stop = fb.Start;
                         return;
                     }

@@ -13,6 +13,7 @@ using System.Collections.Generic;
 using System.Drawing;
 
 using Infragistics.Win.UltraWinSchedule;
+using DayOfWeek = System.DayOfWeek;
 
 namespace FreeBusyLib.Data
 {

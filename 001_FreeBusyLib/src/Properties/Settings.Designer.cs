@@ -22,5 +22,25 @@ namespace FreeBusyLib.Properties {
                 return ((string)(this["FreeBusyLib_SfdcWebReference_SforceService"]));
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://zalbeza.example/FreeBusyService/Secure/UpdateService.asmx")]
+        [global::System.Configuration.SpecialSettingAttribute(global::System.Configuration.SpecialSetting.WebServiceUrl)]
+        public string FreeBusyLib_Proxy_UpdateService {
+            get {
+                return ((string)(this["FreeBusyLib_Proxy_UpdateService"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://zalbeza.example/FreeBusyService/Public/FreeBusyService.asmx")]
+        [global::System.Configuration.SpecialSettingAttribute(global::System.Configuration.SpecialSetting.WebServiceUrl)]
+        public string FreeBusyLib_Proxy_FreeBusyService {
+            get {
+                return ((string)(this["FreeBusyLib_Proxy_FreeBusyService"]));
+            }
+        }
     }
 }

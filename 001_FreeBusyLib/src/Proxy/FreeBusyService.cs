@@ -23,7 +23,7 @@ namespace FreeBusyLib.Proxy
         /// <remarks/>
         public FreeBusyService()
         {
-            this.Url = "http://zalbeza.example/FreeBusyService/Public/FreeBusyService.asmx";
+            this.Url = global::FreeBusyLib.Properties.Settings.Default.FreeBusyLib_Proxy_FreeBusyService;
         }
 
         /// <remarks/>

@@ -36,7 +36,7 @@ namespace FreeBusyLib.Proxy
            
             // Sets the default endpoint over HTTPS; Url is a settable base-class property, so an
             // instance can be pointed elsewhere before any call.
-            this.Url = "https://zalbeza.example/FreeBusyService/Secure/UpdateService.asmx";
+            this.Url = global::FreeBusyLib.Properties.Settings.Default.FreeBusyLib_Proxy_UpdateService;
         }
 
         /// <remarks/>

@@ -37,7 +37,7 @@ namespace FreeBusyLib.Service
       NewLine(sb, "METHOD:PUBLISH");
       NewLine(sb, "BEGIN:VFREEBUSY");
       NewLine(sb,"ORGANIZER:/o=ZALBEZA.COM/ou=FIRST ADMINISTRATIVE");
-      sb.Append("  GROUP/cn=RECIPIENTS/cn=");
+      NewLine(sb, "  GROUP/cn=RECIPIENTS/cn=" + FreeBusySnapshot.FriendEmailAddress);
 
       sb.Append("DTSTAMP:");
       NewLine(sb, System.DateTime.Now.ToUniversalTime().ToString(DATE_FORMAT_FB));

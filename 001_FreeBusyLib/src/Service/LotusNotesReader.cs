@@ -156,8 +156,8 @@ namespace FreeBusyLib.Service
         {
             // A session obtained from an already active instance is left untouched; only a session
             // this object created is released, and GetTotalMemory(true) then forces a full garbage
-            // collection. Call it once, after the last read.
-            if (!b_RunNotes)
+            // collection. Call it once, after the last read. A managed stand-in is not released.
+            if (!b_RunNotes && Marshal.IsComObject(inst_NotesSession))
             {
                 Marshal.ReleaseComObject( inst_NotesSession );
                 GC.GetTotalMemory(true);
@@ -542,15 +542,14 @@ namespace FreeBusyLib.Service
         /// <returns>object</returns>
         private object GetNotesSessionObject( string s_AppProgID, bool b_RunObject )
         {
-            // An active instance is reused; otherwise the ProgID is resolved and a new COM object
-            // created. GetTypeFromProgID returns null for an unregistered ProgID, and
-            // CreateInstance then throws, which fails the constructor.
+            // An active instance is reused; otherwise CreateObject makes a new object for the
+            // ProgID (through COM on Windows; under Mono, the class in the program's folder that
+            // carries that ProgId) and throws when there is none, which fails the constructor.
             if (b_RunObject)
                 return Marshal.GetActiveObject(s_AppProgID);
             else
             {
-                Type type = Type.GetTypeFromProgID(s_AppProgID);
-                return Activator.CreateInstance(type);
+                return Microsoft.VisualBasic.Interaction.CreateObject(s_AppProgID);
             }
         }
 

@@ -274,6 +274,8 @@ namespace FreeBusyLib.UI.Forms {
             // and the rest by their display names, which SetCustomControl must match.
             foreach (ProviderType providerType in Enum.GetValues(typeof(ProviderType))) {
                 if (providerType == ProviderType.None) {
+                    // NotConfigured and Undefined are aliases of None, so "Select..." is added once.
+                    if (!ComboAccountType.Items.Contains("Select..."))
                     ComboAccountType.Items.Add("Select...");
                 }
                 else {

@@ -463,7 +463,7 @@ namespace FreeBusyLib.UI.Forms {
         /// <summary>
         /// Creates a page for a group. The page Tag holds a PageListData with the group and its
         /// list, and the list's own Tag holds the group, which the click handlers read back to find
-        /// the page. Unlike ResetGroupPage, it adds every member without CanShowAttendee filtering.
+        /// the page. Like ResetGroupPage, it adds only the members that CanShowAttendee allows.
         /// Heights and the invite panel follow the same rule.
         /// </summary>
         private void InitGroupPage(Profile group) {
@@ -518,6 +518,7 @@ namespace FreeBusyLib.UI.Forms {
             int itemHeight = 0;
             if (group.ProfileMembers != null) {
                 foreach (ProfileMember member in group.ProfileMembers.ToArray()) {
+                    if (!this.CanShowAttendee(member)) continue;
                     ListViewItem item = new ListViewItem();
                     this.SetProfileMemberListItemAttributes(member, item);
                     list.Items.Add(item);
@@ -1348,8 +1349,8 @@ namespace FreeBusyLib.UI.Forms {
         }
 
         /// <summary>
-        /// Rebuilds the Move submenu every time it opens, listing every group except the active
-        /// one, compared by reference. Each entry carries the target group and the active list,
+        /// Rebuilds the Move submenu every time it opens, listing every non-deleted group except the
+        /// active one, compared by reference. Each entry carries the target group and the active list,
         /// which MoveProvileMember needs.
         /// </summary>
         private void contactsToolStripMenuItem_DropDownOpening(object sender, EventArgs e) {
@@ -1366,7 +1367,7 @@ namespace FreeBusyLib.UI.Forms {
 
                 if (profile != null) {
                     foreach (Profile mProfile in _userDataProvider.UserDataStore.GroupCollection.ToArray()) {
-                        if (profile != mProfile) {
+                        if (profile != mProfile && mProfile.Deleted == false) {
                             ToolStripMenuItem tsi = new ToolStripMenuItem();
                             tsi.Size = new System.Drawing.Size(199, 22);
                             tsi.Tag = new PageListData(mProfile, list);
@@ -3318,6 +3319,7 @@ namespace FreeBusyLib.UI.Forms {
             this.listViewCalendars.MultiSelect = false;
             this.listViewCalendars.Name = "listViewCalendars";
             this.listViewCalendars.ShowItemToolTips = true;
+            this.listViewCalendars.SmallImageList = this.imageList1;
             this.listViewCalendars.Size = new System.Drawing.Size(180, 103);
             this.listViewCalendars.Sorting = System.Windows.Forms.SortOrder.Ascending;
             this.listViewCalendars.TabIndex = 21;
@@ -3494,7 +3496,7 @@ namespace FreeBusyLib.UI.Forms {
             // 
             this.ToolStripMenuItemCalendarsConfigure.Name = "ToolStripMenuItemCalendarsConfigure";
             this.ToolStripMenuItemCalendarsConfigure.Size = new System.Drawing.Size(172, 22);
-            this.ToolStripMenuItemCalendarsConfigure.Text = "Configure Calenar";
+            this.ToolStripMenuItemCalendarsConfigure.Text = "Configure Calendar";
             // 
             // ToolStripMenuItemCalendarsRemove
             // 
@@ -3743,7 +3745,8 @@ namespace FreeBusyLib.UI.Forms {
             // 
             // imageList1
             // 
-            this.imageList1.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList1.ImageStream")));
+            this.imageList1.ImageSize = new System.Drawing.Size(18, 18);
+            this.imageList1.Images.AddStrip(new System.Drawing.Bitmap(90, 18)); // five blank 18x18 placeholders for the list icons
             this.imageList1.TransparentColor = System.Drawing.Color.Transparent;
             this.imageList1.Images.SetKeyName(0, "ContactGreen.gif");
             this.imageList1.Images.SetKeyName(1, "ContactYellow.gif");

@@ -191,7 +191,7 @@ namespace FreeBusyLib.UI.Forms
             this.label1.Name = "label1";
             this.label1.Size = new System.Drawing.Size(357, 33);
             this.label1.TabIndex = 0;
-            this.label1.Text = "Sign In to ZalbeZa to view your contacts availability and share you\'re your ow" +
+            this.label1.Text = "Sign In to ZalbeZa to view your contacts availability and share your ow" +
                 "n availability with your contacts.";
             // 
             // RegistrationForm

@@ -186,7 +186,7 @@ namespace FreeBusyLib.UI.UserControls
 				else if (!_dataProvider.Test()) {
 					labelError.Visible = true;
 					labelError.Text = "Microsoft Outlook is not configured.  If you are using Microsoft Outlook, please contact ZalbeZa support.";
-					message = "Unable to read Microsoft Oultook calendar.";
+					message = "Unable to read Microsoft Outlook calendar.";
 				}
 			}
 			catch (Exception e) {

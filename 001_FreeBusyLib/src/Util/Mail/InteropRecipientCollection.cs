@@ -45,7 +45,7 @@ namespace FreeBusyLib.Util.Mail
                 int size = Marshal.SizeOf(typeof(MapiMailMessage.MAPIHelperInterop.MapiRecipDesc));
                 this._handle = Marshal.AllocHGlobal(this._count * size);
 
-                int ptr = (int)this._handle;
+                IntPtr ptr = this._handle;
 
                 foreach (Recipient r in outer)
                 {
@@ -84,7 +84,7 @@ namespace FreeBusyLib.Util.Mail
                 Type t = typeof(MapiMailMessage.MAPIHelperInterop.MapiRecipDesc);
                 int size = Marshal.SizeOf(t);
 
-                int ptr = (int)_handle;
+                IntPtr ptr = _handle;
                 for (int i = 0; i < _count; i++)
                 {
                     Marshal.DestroyStructure((IntPtr)ptr, t);
