@@ -362,7 +362,7 @@ namespace NorriTo
                 // The dates use the month name, a two-digit day and a four-digit year. The range
                 // covers from midnight on RangeStart through 11:59 PM on RangeStop, which misses
                 // appointments starting in that day's last minute.
-                string filter = "[Start] >= '" + fbd.RangeStart.ToString("MMMM dd, yyyy") + " 12:00 AM' and [Start] <= '" + fbd.RangeStop.ToString("MMMM dd, yyyy") + " 11:59 PM'";
+                string filter = "[End] >= '" + fbd.RangeStart.ToString("MMMM dd, yyyy") + " 12:00 AM' and [Start] <= '" + fbd.RangeStop.ToString("MMMM dd, yyyy") + " 11:59 PM'";
                 items = _mapiNameSpace.GetFolderFromID(cal.EntryId, cal.StoreId).Items;
                 // Outlook expands recurring appointments only when the collection is sorted by
                 // Start before IncludeRecurrences is set, so this order matters.

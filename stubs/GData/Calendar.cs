@@ -87,10 +87,13 @@ namespace Google.GData.Calendar
 
         private static Uri Redirect(Uri uri)
         {
-            string host = ConfigurationManager.AppSettings["GoogleHost"];
-            if (host == null || host.Length == 0 || uri.Host != "www.google.com")
+            // Read from the program's config file itself: under Mono, once System.Web.Services has
+            // been used (any SOAP call), ConfigurationManager.AppSettings of a test assembly no longer
+            // sees that assembly's config.
+            KeyValueConfigurationElement host = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings["GoogleHost"];
+            if (host == null || host.Value.Length == 0 || uri.Host != "www.google.com")
                 return uri;
-            Uri target = new Uri(host);
+            Uri target = new Uri(host.Value);
             UriBuilder builder = new UriBuilder(uri);
             builder.Scheme = target.Scheme;
             builder.Host = target.Host;

@@ -21,6 +21,9 @@ namespace ZalbeZa.Tests.CalendarSources
             Directory.CreateDirectory(Path.Combine(_folder, "sfdc"));
             WriteEvents(Event(9, 10, "Busy") + Event(11, 12, "Free") + Event(30, 33, "OutOfOffice") +
                 Event(-24 * 40, -24 * 40 + 1, "Busy"));
+            // The address tests/App.config gives; set here as well, because Mono's settings provider
+            // does not read a test assembly's config.
+            FreeBusyLib.Properties.Settings.Default["FreeBusyLib_SfdcWebReference_SforceService"] = "http://127.0.0.1:18765/services/Soap/u/8.0";
             _server = new ZalbeZa.StandIn.StandInServer("http://127.0.0.1:18765/services/Soap/", _folder);
             _server.Start();
         }
