@@ -88,10 +88,12 @@ namespace ZalbeZa.Tests.CalendarSources
         }
 
         [Theory]
-        [InlineData("pw", null)]
-        [InlineData("wrong", "your UserName and Password are correct")]
-        public void TestChecksTheSignIn(string password, string expected)
+        [InlineData("pw", "http://127.0.0.1:18765/services/Soap/u/8.0", null)]
+        [InlineData("wrong", "http://127.0.0.1:18765/services/Soap/u/8.0", "your UserName and Password are correct")]
+        [InlineData("pw", "http://127.0.0.1:1/services/Soap/u/8.0", "a connection to the internet")]
+        public void TestChecksTheSignIn(string password, string url, string expected)
         {
+            FreeBusyLib.Properties.Settings.Default["FreeBusyLib_SfdcWebReference_SforceService"] = url;
             string message = new CalendarProviderSfdc().Test("bob@example.com", password);
 
             if (expected == null)

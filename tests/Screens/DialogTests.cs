@@ -49,21 +49,19 @@ namespace ZalbeZa.Tests.Screens
         }
 
         // The worker thread calls ShowDialog; the dialog must come up on the thread of the open
-        // main window, and the worker waits until it is closed.
+        // main window (its modal loop runs this thread's timer), and the worker waits until it
+        // is closed.
         [Fact]
         public void ErrorFromWorkerShowsOnUiThread()
         {
             using (Form main = new Form())
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer())
             {
                 main.Show();
                 bool onUiThread = false;
-                Thread worker = new Thread(() => new ErrorForm(Constants.MESSAGE_CONCURRENCY_ERROR).ShowDialog());
-                worker.Start();
-
-                DateTime until = DateTime.Now.AddSeconds(20);
-                while (worker.IsAlive && DateTime.Now < until)
+                timer.Interval = 50;
+                timer.Tick += delegate
                 {
-                    Application.DoEvents();
                     foreach (Form open in Application.OpenForms)
                     {
                         if (open is ErrorForm && open.Visible)
@@ -73,6 +71,16 @@ namespace ZalbeZa.Tests.Screens
                             break;
                         }
                     }
+                };
+                timer.Start();
+                Thread worker = new Thread(() => new ErrorForm(Constants.MESSAGE_CONCURRENCY_ERROR).ShowDialog());
+                worker.IsBackground = true;
+                worker.Start();
+
+                DateTime until = DateTime.Now.AddSeconds(20);
+                while (worker.IsAlive && DateTime.Now < until)
+                {
+                    Application.DoEvents();
                 }
 
                 Assert.True(worker.Join(5000));
