@@ -4,7 +4,8 @@
  * are merged with the group's work hours and recurring blocks (Profile.GetUsersCalendar, in the
  * local time zone) and turned into text by FreeBusyTextWriter. Changing the dates rewrites the
  * text. Send hands recipient, subject and text to the mail client's compose dialog through
- * MapiMailMessage and closes with OK; Cancel sends nothing.
+ * MapiMailMessage and closes with OK; a mail failure is logged, as Email Support does, and the
+ * form stays open. Cancel sends nothing.
  */
 using System;
 using System.Drawing;
@@ -247,8 +248,6 @@ namespace FreeBusyLib.UI.Forms {
             }
             catch (Exception exc) {
                 new ExceptionLogger(exc);
-                MessageForm mForm = new MessageForm("We are unable to open your mail program at this time.");
-                mForm.ShowDialog();
             }
         }
     }

@@ -247,7 +247,7 @@ namespace FreeBusyLib.Util.Calendar
 
 		/// <summary>
 		/// Matches the machine's current standard zone name exactly, case included, against
-		/// StandardName. It returns -1 when nothing matches, and no entry in the built-in table
+		/// StandardName (or its offset, see GetTimeZoneInfo). It returns -1 when nothing matches, and no entry in the built-in table
 		/// uses -1.
 		/// </summary>
 		public static int GetDefaultTimeZoneIndex()
@@ -264,6 +264,8 @@ namespace FreeBusyLib.Util.Calendar
 		/// <summary>
 		/// Linear search with ordinal, case-sensitive comparison. It returns the first match, or
 		/// null when none matches or when standardName is null and no entry has a null name.
+		/// The machine's own zone, which Mono names by its tz name ("UTC"), falls back to the first
+		/// entry with the machine's standard offset and daylight saving.
 		/// </summary>
 		public static TimeZoneInfo GetTimeZoneInfo(string standardName)
 		{
@@ -272,6 +274,16 @@ namespace FreeBusyLib.Util.Calendar
 				if( string.Equals(info.StandardName, standardName) )
 				{
 					return info;
+				}
+			}
+			if( standardName == TimeZone.CurrentTimeZone.StandardName )
+			{
+				foreach(TimeZoneInfo info in TimeZones)
+				{
+					if( info.Bias.Negate() == System.TimeZoneInfo.Local.BaseUtcOffset && info.SupportsDaylightSavings == System.TimeZoneInfo.Local.SupportsDaylightSavingTime )
+					{
+						return info;
+					}
 				}
 			}
 			return null;
