@@ -50,6 +50,9 @@ namespace ZalbeZa.StandIn
 
         public static void Handle(HttpListenerContext ctx, string dataFolder)
         {
+            // Each answer closes its connection, so that no client keeps one that a stopped
+            // server (the tests start and stop servers) has shut.
+            ctx.Response.KeepAlive = false;
             try
             {
                 XmlDocument envelope = new XmlDocument();

@@ -76,7 +76,7 @@ namespace ZalbeZa.Tests.CalendarSources
             if (expected == null)
                 Assert.Null(message);
             else
-                Assert.True(message.Contains(expected), "MSG " + message);
+                Assert.Contains(expected, message);
         }
     }
 }

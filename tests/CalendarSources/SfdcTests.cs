@@ -84,7 +84,7 @@ namespace ZalbeZa.Tests.CalendarSources
 
             Assert.Equal(new[] { 9, 30 }, StartHours(sfdc.GetFreeBusyData(15)));
             sfdc.ResetCacheTime();
-            var d = sfdc.GetFreeBusyData(15); if (StartHours(d).Length != 1) { var l = FreeBusyLib.Service.ExceptionLogger.Exceptions; Assert.True(false, "LOG " + (l.Count > 0 ? l[l.Count-1].ToString() : "none") ); }
+            Assert.Equal(new[] { 8 }, StartHours(sfdc.GetFreeBusyData(15)));
         }
 
         [Theory]
@@ -99,7 +99,7 @@ namespace ZalbeZa.Tests.CalendarSources
             if (expected == null)
                 Assert.Null(message);
             else
-                Assert.True(message.Contains(expected), "MSG " + message);
+                Assert.Contains(expected, message);
         }
     }
 }
