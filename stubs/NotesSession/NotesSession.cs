@@ -43,7 +43,10 @@ namespace Notes
         /// </summary>
         public NotesDatabase GetDatabase(string server, string dbfile, bool createonfail)
         {
-            string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["NotesDataDirectory"] ?? "");
+            // Read from the program's config file itself: under Mono, once System.Web.Services has
+            // been used, ConfigurationManager.AppSettings of a test assembly no longer sees it.
+            KeyValueConfigurationElement setting = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings["NotesDataDirectory"];
+            string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, setting == null ? "" : setting.Value);
             string path = string.IsNullOrEmpty(server) ? Path.Combine(folder, dbfile) : Path.Combine(Path.Combine(folder, server), dbfile);
             return new NotesDatabase(path);
         }

@@ -2,8 +2,8 @@
  * Stand-in for the SOAP 1.1 side of the program's web services: the server half of what the
  * proxies' SoapHttpClientProtocol does (document/literal, wrapped parameters). Reads a request's
  * envelope, its header and the wrapped parameters of its body, and writes the
- * <{Op}Response><{Op}Result> answer, a 401 Unauthorized (what the client takes for a wrong
- * account) or a SOAP fault. Messages go through XmlSerializer over the program's own FreeBusyLib
+ * <{Op}Response><{Op}Result> answer or a SOAP fault (an "Unauthorized" one is what the client
+ * takes for a wrong account). Messages go through XmlSerializer over the program's own FreeBusyLib
  * classes, mapped as the proxies map them (XmlReflectionImporter with the service namespace).
  */
 using System;
@@ -107,14 +107,12 @@ namespace ZalbeZa.StandIn
         }
 
         /// <summary>
-        /// The answer to a wrong or missing account: HTTP 401, whose exception text on the client
-        /// contains "Unauthorized".
+        /// The answer to a wrong or missing account: a fault whose text, the client's exception
+        /// message, contains "Unauthorized" (Mono's client drops the status text of an HTTP 401).
         /// </summary>
         public static void WriteUnauthorized(HttpListenerContext ctx)
         {
-            ctx.Response.StatusCode = 401;
-            ctx.Response.StatusDescription = "Unauthorized";
-            ctx.Response.Close();
+            WriteFault(ctx, "Client", "Unauthorized: wrong e-mail address or password.");
         }
 
         public static void WriteFault(HttpListenerContext ctx, string code, string message)

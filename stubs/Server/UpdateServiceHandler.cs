@@ -1,7 +1,7 @@
 /*
  * Stand-in for the program's UpdateService web service (Proxy/UpdateService.cs, namespace
  * http://zalbeza.com/webservices/). Every operation needs the AuthHeader of an account: a wrong
- * or unknown pair answers 401 Unauthorized, which the client reads as an invalid user.
+ * or unknown pair answers an "Unauthorized" fault, which the client reads as an invalid user.
  * ActivateUser, CheckHeartbeat, UpdateContacts (groups, members and the invitations between
  * accounts), UpdateCalendars, UpdateUserEmail and GetBanner each have a handler below.
  */
@@ -110,8 +110,9 @@ namespace ZalbeZa.StandIn
 
         /// <summary>
         /// Applies the client's groups and members, then answers with all of the account's groups.
-        /// A group the server no longer has, or one changed on the server since the client last
-        /// saw it, answers DataConcurrencyError with the server's groups and changes nothing.
+        /// A group the client changed that the server no longer has, or that changed on the server
+        /// since the client last saw it, answers DataConcurrencyError with the server's groups and
+        /// changes nothing.
         /// </summary>
         private ContactResponse UpdateContacts(Account account, Profile[] profiles)
         {
@@ -122,12 +123,8 @@ namespace ZalbeZa.StandIn
             foreach (Profile profile in profiles)
             {
                 Profile group = FindGroup(account, profile);
-                if (!profile.IsDefault && profile.Id > 0 && !profile.Deleted && group == null)
-                {
-                    response.Status = ServiceStatusCode.DataConcurrencyError;
-                }
-                if (group != null && profile.NeedsServerUpdate && profile.__lastUpdatedDateSpecified
-                    && group.LastUpdatedDate.ToUniversalTime() - profile.LastUpdatedDate.ToUniversalTime() > TimeSpan.FromSeconds(1))
+                if (!profile.IsDefault && profile.Id > 0 && !profile.Deleted && profile.NeedsServerUpdate && (group == null
+                    || group.LastUpdatedDate.ToUniversalTime() - profile.LastUpdatedDate.ToUniversalTime() > TimeSpan.FromSeconds(1)))
                 {
                     response.Status = ServiceStatusCode.DataConcurrencyError;
                 }
@@ -330,6 +327,11 @@ namespace ZalbeZa.StandIn
                     }
                     account.LastGroupUpdatedDate = DateTime.UtcNow;
                 }
+                return;
+            }
+            if (group == null && profile.Id > 0)
+            {
+                // Removed here since the client last synced: the answer drops it on the client.
                 return;
             }
             if (group == null)

@@ -14,7 +14,7 @@ namespace ZalbeZa.Tests.CalendarSources
     public class LotusNotesTests : IDisposable
     {
         readonly string _file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
-            ConfigurationManager.AppSettings["NotesDataDirectory"], "Mail01", "mail", Guid.NewGuid().ToString("N") + ".nsf");
+            ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings["NotesDataDirectory"].Value, "Mail01", "mail", Guid.NewGuid().ToString("N") + ".nsf");
 
         public LotusNotesTests()
         {
