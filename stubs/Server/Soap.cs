@@ -150,6 +150,8 @@ namespace ZalbeZa.StandIn
             ctx.Response.StatusCode = status;
             ctx.Response.ContentType = "text/xml; charset=utf-8";
             ctx.Response.ContentLength64 = bytes.Length;
+            // No kept-alive connection outlives a server that a test stops.
+            ctx.Response.KeepAlive = false;
             ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
             ctx.Response.Close();
         }
