@@ -61,7 +61,7 @@ namespace ZalbeZa.Tests.Server
         }
 
         [Fact]
-        public void Reject_TellsTheInviter()
+        public void Reject_TellsTheInviterWithTheNote()
         {
             ProfileMember anna = _ben.Member(_anna);
             anna.AdditionResponseMessage = "Not now";
@@ -72,6 +72,7 @@ namespace ZalbeZa.Tests.Server
 
             Assert.Null(_ben.Member(_anna));
             Assert.Equal(RelationshipStatus.ReceiveRejection, _anna.Member(_ben).RelationshipStatus);
+            Assert.Equal("Not now", _anna.Member(_ben).AdditionResponseMessage);
             Assert.True(_anna.Updater.AttendeeRejectWaiting());
 
             _anna.Updater.AckRejection(_anna.Member(_ben));

@@ -1516,6 +1516,7 @@ namespace FreeBusyLib.Service
                 if (attendee.RelationshipStatus != RelationshipStatus.Deleted)
                 {
                     attendee.RelationshipStatus = RelationshipStatus.ReceiveRejection;
+                    attendee.AdditionResponseMessage = serverAttendee.AdditionResponseMessage;
                 }
             }
         }
