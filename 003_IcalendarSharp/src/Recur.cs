@@ -364,8 +364,9 @@ namespace IcalendarSharp
 
             DateTime current = start;
 
-            if (_until != null && _until < end)
-                end = (DateTime)_until;
+            DateTime? until = _until != null && _until.Value.Kind == DateTimeKind.Utc && start.Kind != DateTimeKind.Utc ? _until.Value.ToLocalTime() : _until;
+            if (until != null && until < end)
+                end = (DateTime)until;
 
             if (day != null && (month != null || _frequency == Frequency.Monthly))
             {
