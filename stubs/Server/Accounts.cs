@@ -11,8 +11,8 @@
  *     anna@example.org  secret1  Anna Example
  *
  * A line adds the account if it is new, or sets its password and name. Accounts made by
- * RequestActivation are kept only in state.xml. New accounts are unpaid (ServiceLevel None); the
- * server never grants ProServiceEnabled by itself (StandInServer.SetServiceLevel is for tests).
+ * RequestActivation are kept only in state.xml. New accounts are unpaid (ServiceLevel None); no
+ * code of the server grants ProServiceEnabled: an account's level is only what state.xml holds.
  */
 using System;
 using System.Collections.Generic;

@@ -13,7 +13,6 @@ using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Threading;
-using FreeBusyLib.Data;
 
 namespace ZalbeZa.StandIn
 {
@@ -70,21 +69,6 @@ namespace ZalbeZa.StandIn
         public void Stop()
         {
             _listener.Close();
-        }
-
-        /// <summary>
-        /// Sets an account's service level and paid-through date. No route or switch of the
-        /// server calls this: only code among the tests does.
-        /// </summary>
-        public void SetServiceLevel(string email, ServiceLevel level, DateTime paidThrough)
-        {
-            lock (_accounts.Lock)
-            {
-                Account account = _accounts.Find(email);
-                account.ServiceLevel = level;
-                account.ServicePaidThrough = paidThrough;
-                _accounts.Save();
-            }
         }
 
         /// <summary>

@@ -6,11 +6,13 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
+using System.Xml.Serialization;
 using FreeBusyLib.Data;
 using FreeBusyLib.Proxy;
 using FreeBusyLib.Service;
 using FreeBusyLib.UI.Forms;
 using Xunit;
+using ZalbeZa.StandIn;
 
 namespace ZalbeZa.Tests.Server
 {
@@ -67,7 +69,20 @@ namespace ZalbeZa.Tests.Server
             Assert.False(client.UserDataStore.User.HasService(ServiceLevel.ProServiceEnabled));
 
             DateTime paidThrough = DateTime.Today.AddMonths(1);
-            _fixture.Server.SetServiceLevel(client.Email, ServiceLevel.ProServiceEnabled | ServiceLevel.ProServiceTrialEnded, paidThrough);
+            _fixture.Restart(delegate
+            {
+                // Only the tests make an account paid, by writing its level into the server's state.xml.
+                string path = Path.Combine(_fixture.DataFolder, "state.xml");
+                XmlSerializer serializer = new XmlSerializer(typeof(ServerState));
+                ServerState state;
+                using (FileStream stream = File.OpenRead(path))
+                    state = (ServerState)serializer.Deserialize(stream);
+                Account account = state.Accounts.Find(a => a.Email == client.Email);
+                account.ServiceLevel = ServiceLevel.ProServiceEnabled | ServiceLevel.ProServiceTrialEnded;
+                account.ServicePaidThrough = paidThrough;
+                using (FileStream stream = File.Create(path))
+                    serializer.Serialize(stream, state);
+            });
             Assert.True(client.Updater.Heartbeat());
 
             Assert.True(client.UserDataStore.User.IsPayingGroups());

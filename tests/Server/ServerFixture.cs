@@ -18,12 +18,23 @@ namespace ZalbeZa.Tests.Server
     public class ServerFixture : IDisposable
     {
         public readonly string DataFolder = Path.Combine(Path.GetTempPath(), "standin-" + Guid.NewGuid().ToString("N"));
-        public readonly StandInServer Server;
+        public StandInServer Server;
 
         public ServerFixture()
         {
             Directory.CreateDirectory(DataFolder);
             File.WriteAllText(Path.Combine(DataFolder, "accounts.txt"), "# e-mail password name\nanna@example.org  secret1  Anna Example\n");
+            Server = new StandInServer("http://127.0.0.1:18765/FreeBusyService/", DataFolder);
+            Server.Start();
+        }
+
+        /// <summary>
+        /// Stops the server, lets a change be made to its data folder, and starts a new server that reads it.
+        /// </summary>
+        public void Restart(Action changeData)
+        {
+            Server.Stop();
+            changeData();
             Server = new StandInServer("http://127.0.0.1:18765/FreeBusyService/", DataFolder);
             Server.Start();
         }
