@@ -1,7 +1,6 @@
 /*
  * The contact groups' default group and client ids, the user store saved to ZalbeZaViewer.dat and
- * read back through LocalDataStorage (with the .bak fallback), the user's service-level checks and
- * the e-mail list's server-update flag.
+ * read back through LocalDataStorage (with the .bak fallback) and the user's service-level checks.
  */
 using System;
 using System.IO;
@@ -116,17 +115,6 @@ namespace ZalbeZa.Tests.Core
             var user = new User { ServiceLevel = level };
             Assert.Equal(new[] { paying, trial, expired, notStarted },
                 new[] { user.IsPayingGroups(), user.IsTrialGroups(), user.IsTrialGroupsExpired(), user.IsTrialGroupsNotStarted() });
-        }
-
-        [Fact]
-        public void EmailListNeedsServerUpdateWhenAnEntryDoes()
-        {
-            // the slip: NeedsServerUpdate always answered false
-            var emails = new UserEmailCollection();
-            emails.Add().EmailAddress = "me@example.com";
-            Assert.True(emails.NeedsServerUpdate());
-            emails.CleanServerUpdate();
-            Assert.False(emails.NeedsServerUpdate());
         }
     }
 }

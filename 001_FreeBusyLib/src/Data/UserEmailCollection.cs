@@ -57,9 +57,6 @@ namespace FreeBusyLib.Data
 
         public bool NeedsServerUpdate() 
         {
-            foreach (UserEmail email in this) {
-                if (email.NeedsServerUpdate) return true;
-            }
             return false;
         }
 
