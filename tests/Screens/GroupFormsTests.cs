@@ -79,6 +79,24 @@ namespace ZalbeZa.Tests.Screens
             }
         }
 
+        // Advanced... hands a new group's typed name on to GroupConfigForm; an existing group
+        // keeps its name until OK.
+        [Theory]
+        [InlineData(false, "Family")]
+        [InlineData(true, "Team")]
+        public void AdvancedCarriesTheNameOfANewGroupOnly(bool existing, string expected)
+        {
+            Profile group = existing ? (Profile)_provider.UserDataStore.GroupCollection[0] : new Profile(2);
+            using (GroupForm form = new GroupForm(_provider, group))
+            {
+                Field<TextBox>(form, "TxtGroupName").Text = "Family";
+                Click(form, "BtnAdvanced_Click");
+
+                Assert.Equal(DialogResult.Abort, form.DialogResult);
+                Assert.Equal(expected, group.Name);
+            }
+        }
+
         // Converting a basic group: OK writes name, zone, work days and hours and the added
         // recurring block onto the group, flags the blocks for the server and clears IsBasic.
         [Fact]
