@@ -119,10 +119,6 @@ namespace Infragistics.Win
             get { return _parent; }
         }
 
-        public List<UIElement> ChildElements {
-            get { return _childElements; }
-        }
-
         public Rectangle Rect {
             get { return _rect; }
         }

@@ -20,12 +20,11 @@ namespace OutlookHost
     public class OutlookApplication : _Application
     {
         private HostNameSpace _nameSpace = new HostNameSpace();
-        private string _version = "16.0.0.0";
+        private readonly string _version = "16.0.0.0";
 
         public string Version
         {
             get { return _version; }
-            set { _version = value; }
         }
 
         public NameSpace GetNamespace(string Type)
@@ -172,8 +171,6 @@ namespace OutlookHost
             {
                 case "start": return Start;
                 case "end": return End;
-                case "busystatus": return (int)BusyStatus;
-                case "subject": return Subject ?? string.Empty;
                 default: throw new ArgumentException("Unknown property [" + property + "]");
             }
         }
@@ -209,13 +206,11 @@ namespace OutlookHost
         public void Sort(string Property, object Descending)
         {
             string property = Property.Trim('[', ']');
-            bool descending = Descending is bool && (bool)Descending;
             lock (_list)
             {
                 _list.Sort(delegate(HostAppointment a, HostAppointment b)
                 {
-                    int c = ((IComparable)a.Value(property)).CompareTo(b.Value(property));
-                    return descending ? -c : c;
+                    return ((IComparable)a.Value(property)).CompareTo(b.Value(property));
                 });
             }
         }
