@@ -112,8 +112,8 @@ namespace ZalbeZa.Tests.Core
         [Fact]
         public void NextAvailableTimeSkipsBackToBackBlocks()
         {
-            // the slip: after a block covering now, a block starting where it ends closed an
-            // empty window instead of extending the busy run
+            // after a block covering now, a block starting where it ends extends the busy run:
+            // the next free window opens after the last of the two
             DateTime now = DateTime.Now;
             var data = new FreeBusyData(now.AddHours(-3), now.AddHours(5));
             data.AddFreeBusyBlock(now.AddMinutes(-60), now.AddMinutes(30));

@@ -27,7 +27,7 @@ namespace ZalbeZa.Tests.Core
                 Assert.Equal(Path.Combine(dir, "ann@example.com.vfb"), file);
                 string[] lines = File.ReadAllText(file).Split(new[] { "\r\n" }, StringSplitOptions.None);
                 Assert.Equal("ORGANIZER:/o=ZALBEZA.COM/ou=FIRST ADMINISTRATIVE", lines[5]);
-                // the slip: the folded ORGANIZER line had no name and no end, so DTSTAMP was lost
+                // the folded ORGANIZER line carries the recipient's name and ends, so DTSTAMP follows on its own line
                 Assert.Equal("  GROUP/cn=RECIPIENTS/cn=ann@example.com", lines[6]);
                 Assert.Matches("^DTSTAMP:[0-9]{8}T[0-9]{6}Z$", lines[7]);
                 Assert.Equal("DTSTART:20240115T000000Z", lines[8]);

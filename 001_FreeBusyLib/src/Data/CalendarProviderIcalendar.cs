@@ -19,6 +19,14 @@ namespace FreeBusyLib.Data
     [Serializable]
     public class CalendarProviderIcalendar : CalendarProvider
     {
+        #region Fields
+
+        private string _url;
+        private DateTime _lastUpdated;
+        private FreeBusyData _dataCache;
+
+        #endregion
+
         public CalendarProviderIcalendar()
         {
         }
@@ -195,9 +203,5 @@ namespace FreeBusyLib.Data
         {
             return group.Success ? int.Parse(group.Value) : 0;
         }
-
-        string _url;
-        DateTime _lastUpdated;
-        FreeBusyData _dataCache;
     }
 }

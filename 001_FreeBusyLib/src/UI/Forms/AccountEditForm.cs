@@ -276,7 +276,7 @@ namespace FreeBusyLib.UI.Forms {
                 if (providerType == ProviderType.None) {
                     // NotConfigured and Undefined are aliases of None, so "Select..." is added once.
                     if (!ComboAccountType.Items.Contains("Select..."))
-                    ComboAccountType.Items.Add("Select...");
+                        ComboAccountType.Items.Add("Select...");
                 }
                 else {
                     string s = UserCalendar.ProviderTypeName(providerType);
