@@ -19,12 +19,13 @@ namespace ZalbeZa.Tests.Server
     {
         public readonly string DataFolder = Path.Combine(Path.GetTempPath(), "standin-" + Guid.NewGuid().ToString("N"));
         public StandInServer Server;
+        const string Prefix = "http://127.0.0.1:18765/FreeBusyService/";
 
         public ServerFixture()
         {
             Directory.CreateDirectory(DataFolder);
             File.WriteAllText(Path.Combine(DataFolder, "accounts.txt"), "# e-mail password name\nanna@example.org  secret1  Anna Example\n");
-            Server = new StandInServer("http://127.0.0.1:18765/FreeBusyService/", DataFolder);
+            Server = new StandInServer(Prefix, DataFolder);
             Server.Start();
         }
 
@@ -35,7 +36,7 @@ namespace ZalbeZa.Tests.Server
         {
             Server.Stop();
             changeData();
-            Server = new StandInServer("http://127.0.0.1:18765/FreeBusyService/", DataFolder);
+            Server = new StandInServer(Prefix, DataFolder);
             Server.Start();
         }
 
