@@ -424,7 +424,7 @@ namespace IcalendarSharp
 
             while (current <= end && retVal.Count < maxCount)
             {
-                int m = month == null ? current.Month : (int)month;
+                int m = month == null || _frequency < Frequency.Monthly ? current.Month : (int)month;
                 int d = monthDay == null ? (_frequency < Frequency.Monthly ? current.Day : start.Day) : (int)monthDay;
 
                 if (d > 0)
@@ -439,7 +439,7 @@ namespace IcalendarSharp
                         d = 1;
                 }
 
-                current = new DateTime(current.Year, month == null ? current.Month : (int)month, d, hour == null ? current.Hour : (int)hour, minute == null ? current.Minute : (int)minute, second == null ? current.Second : (int)second);
+                current = new DateTime(current.Year, m, _frequency < Frequency.Monthly ? current.Day : d, hour == null ? current.Hour : (int)hour, minute == null ? current.Minute : (int)minute, second == null ? current.Second : (int)second);
 
 
                 if (day != null)
@@ -452,7 +452,7 @@ namespace IcalendarSharp
                     }
                 }
 
-                if (current >= start && !retVal.Contains(current))
+                if (current >= start && (month == null || current.Month == month) && (monthDay == null || _frequency >= Frequency.Monthly || current.Day == d) && !retVal.Contains(current))
                     retVal.Add(current);
 
                 //advance to the start of the next period

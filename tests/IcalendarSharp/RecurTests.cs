@@ -30,6 +30,9 @@ namespace ZalbeZa.Tests.IcalendarSharp
         [InlineData("FREQ=YEARLY", "2024-02-29", "2028-03-01", 100, "2024-02-29 2025-02-28 2026-02-28 2027-02-28 2028-02-29")]
         // INTERVAL counts weeks from the start's week
         [InlineData("FREQ=WEEKLY;INTERVAL=2;BYDAY=MO,WE", "2024-01-03", "2024-01-31", 100, "2024-01-03 2024-01-15 2024-01-17 2024-01-29 2024-01-31")]
+        // BYMONTH and BYMONTHDAY limit a daily or weekly rule, which still runs on to the window's end
+        [InlineData("FREQ=DAILY;BYMONTHDAY=15", "2024-01-10", "2024-04-30", 100, "2024-01-15 2024-02-15 2024-03-15 2024-04-15")]
+        [InlineData("FREQ=WEEKLY;BYMONTH=3", "2024-01-10", "2024-12-31", 100, "2024-03-06 2024-03-13 2024-03-20 2024-03-27")]
         public void RuleGivesTheExpectedDates(string rule, string start, string end, int maxCount, string expected)
         {
             var dates = new Recur(rule).GetOccurrences(DateTime.Parse(start), DateTime.Parse(end), maxCount);
