@@ -82,6 +82,21 @@ namespace ZalbeZa.Tests.Server
         }
 
         [Fact]
+        public void InviteAgain_AfterRejectionMovesIntoAGroupWithoutMembers()
+        {
+            _anna.Member(_ben).RelationshipStatus = RelationshipStatus.ReceiveRejection;
+            Profile team = new Profile();
+            team.Name = "Team";
+            _anna.Groups.Add(team);
+            _anna.HandOutUpdater();
+
+            _anna.Updater.AddUser(_ben.Email, "Again?", team, _anna.Email);
+
+            Assert.Same(team, _anna.Updater.GetGroupForAttendee(_anna.Member(_ben)));
+            Assert.Equal(RelationshipStatus.SendRequest, _anna.Member(_ben).RelationshipStatus);
+        }
+
+        [Fact]
         public void Later_KeepsTheRequestWaitingOnBothSides()
         {
             _ben.UserDataStore.UserSettings.LastRemindMeLaterTime = DateTime.Now;

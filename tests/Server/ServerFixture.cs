@@ -83,6 +83,14 @@ namespace ZalbeZa.Tests.Server
             Updater = (AttendeeUpdate)Activator.CreateInstance(typeof(AttendeeUpdate), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { this }, null);
         }
 
+        /// <summary>
+        /// Makes this client's updater the one the provider hands out (AttendeeUpdater), as in the program.
+        /// </summary>
+        public void HandOutUpdater()
+        {
+            _attendeeUpdater = Updater;
+        }
+
         public string Email
         {
             get { return UserDataStore.User.Email; }

@@ -1021,6 +1021,9 @@ namespace FreeBusyLib.Service
                 if(calendar.Deleted == false && calendar.Provider.CanPublish())
                 {
                     FreeBusyData data = calendar.Provider.GetFreeBusyData(_userDataProvider.UserDataStore.UserSettings.CalendarUpdateDuration);
+                    // A provider that has no data yet, as a calendar whose first load failed, is
+                    // skipped so the remaining calendars are still read.
+                    if (data == null) continue;
                     data.SnapshotDate = DateTime.Today;
                     string hash = FreeBusyHash.GetHash(data);
                     if(calendar.FreeBusyHash != hash)
@@ -1035,7 +1038,7 @@ namespace FreeBusyLib.Service
 
         /// <summary>
         /// Uploads calendar changes and merges the reply. The interval is stored before the status
-        /// check, and only an authorization failure is acted on in the catch.
+        /// check; in the catch an authorization failure marks the user invalid and any other is logged.
         /// </summary>
         public void UpdateUserCalendars()
         {
@@ -1074,6 +1077,10 @@ namespace FreeBusyLib.Service
                 if (e.Message.IndexOf("Unauthorized") >= 0)
                 {
                     HandleInvalidUser(DataStore.User);
+                }
+                else
+                {
+                    new ExceptionLogger(e);
                 }
             }
         }
@@ -1116,6 +1123,10 @@ namespace FreeBusyLib.Service
                 if (e.Message.IndexOf("Unauthorized") >= 0)
                 {
                     HandleInvalidUser(DataStore.User);
+                }
+                else
+                {
+                    new ExceptionLogger(e);
                 }
             }
         }
@@ -1199,6 +1210,11 @@ namespace FreeBusyLib.Service
             if (oldProfile != newProfile)
             {
                 ProfileMember member = _userDataProvider.AttendeeUpdater.GetProfileMember(memberToMove);
+                // A group that has never held members may have no member collection yet.
+                if (newProfile.ProfileMembers == null)
+                {
+                    newProfile.ProfileMembers = new ProfileMemberCollection();
+                }
                 newProfile.ProfileMembers.Add(member);
                 member.MembershipChanged = true;
                 ClearDupeProfileMembers(newProfile);

@@ -101,9 +101,11 @@ namespace FreeBusyLib.Service
                 }
                 catch(Exception e)
                 {
-                    // Any other failure is logged and the loop keeps running, but Save and the
-                    // sleep are skipped for that pass.
+                    // Any other failure is logged and the loop keeps running; Save is skipped for
+                    // that pass, but the sleep is not, so a step that keeps failing is not retried
+                    // at once.
                     new ExceptionLogger(e);
+                    try { Thread.Sleep(TimeSpan.FromSeconds(5)); } catch (ThreadInterruptedException) { }
                 }
             }
             // Final save once Kill has ended the loop, so changes made in the last pass are kept.
@@ -322,6 +324,8 @@ namespace FreeBusyLib.Service
                     if (!cal.Deleted && cal.Provider.CanPublish())
                     {
                         Data.FreeBusyData fb = cal.Provider.GetFreeBusyData(_userDataProvider.UserDataStore.UserSettings.CalendarUpdateDuration);
+                        // A provider with no data yet is skipped, so the other calendars are still read.
+                        if (fb == null) continue;
                         // Set to today's date at midnight before the hash is computed, so every
                         // run on the same day gives it the same value.
                         fb.SnapshotDate = DateTime.Today;
