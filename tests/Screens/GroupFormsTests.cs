@@ -1,7 +1,8 @@
 /*
  * Rules carried by the group and options dialogs, run through each dialog's own OK handler: a
  * basic group's name (GroupForm), an advanced group's settings and recurring blocks
- * (GroupConfigForm), and the schedule options saved into UserSettings (OptionsForm).
+ * (GroupConfigForm), the schedule options saved into UserSettings (OptionsForm), and the invite
+ * dialog's group and sender (AddAttendeeForm).
  */
 using System;
 using System.IO;
@@ -191,6 +192,22 @@ namespace ZalbeZa.Tests.Screens
                 Assert.Equal(scale.Items[scale.Items.Count - 1], settings.ScheduleTimeScale);
                 Assert.Equal(System.Drawing.Color.Green.ToArgb(), settings.UserColor.ToArgb());
                 Assert.True(File.Exists(Path.Combine(_folder, "ZalbeZaViewer.dat")));
+            }
+        }
+
+        // Before the server has confirmed any of the user's addresses, the invite dialog still
+        // lists the groups, keeps the chosen one, and sends from the account's own address.
+        [Fact]
+        public void InviteDialogWithNoConfirmedAddressOffersTheGroupsAndTheOwnAddress()
+        {
+            _provider.UserDataStore.User.Email = "me@example.org";
+            Profile team = (Profile)_provider.UserDataStore.GroupCollection[0];
+            using (AddAttendeeForm form = new AddAttendeeForm(_provider, team, "ann@example.org"))
+            {
+                form.Show();
+
+                Assert.Same(team, form.SelectedGroup);
+                Assert.Equal("me@example.org", form.SelectedSendAsUser);
             }
         }
     }

@@ -290,9 +290,11 @@ namespace FreeBusyLib.UI.Forms {
         }
 
         private void SetCustomControl() {
-            // The old panel is taken off before a new one is built, so only one is ever shown.
+            // The old panel is taken off and released before a new one is built, so only one is
+            // ever shown.
             if (_customControl != null) {
                 panelConfig.Controls.Remove(_customControl);
+                _customControl.Dispose();
             }
 			// The case strings have to equal the names from UserCalendar.ProviderTypeName; any
 			// other text, "Select..." included, falls to default and leaves no panel.

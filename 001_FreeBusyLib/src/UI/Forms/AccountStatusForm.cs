@@ -258,6 +258,7 @@ namespace FreeBusyLib.UI.Forms
 				// showing Constants.CANNOT_OPEN_BROWSER.
 				MessageForm mf = new MessageForm(Constants.CANNOT_OPEN_BROWSER);
 				mf.ShowDialog();
+				mf.Dispose();
 			}
 		}
 	}

@@ -60,7 +60,9 @@ namespace FreeBusyLib.UI.Forms
 
 		public string SelectedSendAsUser
 		{
-			get{ return ((UserEmail)comboBoxSendAs.SelectedItem).EmailAddress; }
+			// Before any address has been confirmed by the server the list is empty, and the
+			// invitation goes out from the account's own address.
+			get{ return comboBoxSendAs.SelectedItem == null ? _userDataProvider.UserDataStore.User.Email : ((UserEmail)comboBoxSendAs.SelectedItem).EmailAddress; }
 		}
 
 		private string _emailDefault = "";
@@ -400,7 +402,10 @@ namespace FreeBusyLib.UI.Forms
 				this.Height = HEIGHT_SMALL;
 			}
 
-			comboBoxSendAs.SelectedIndex = 0;
+			if (comboBoxSendAs.Items.Count > 0)
+			{
+				comboBoxSendAs.SelectedIndex = 0;
+			}
 		}
 	}
 }

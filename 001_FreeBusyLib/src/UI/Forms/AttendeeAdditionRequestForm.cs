@@ -235,6 +235,7 @@ namespace FreeBusyLib.UI.Forms
 					_attendee.RelationshipStatus = RelationshipStatus.SendRejection;
 					CloseOrContinue();
 				}
+				rejectionForm.Dispose();
 			}
 			catch(Exception ex)
 			{

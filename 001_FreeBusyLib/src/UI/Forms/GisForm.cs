@@ -2601,6 +2601,8 @@ namespace FreeBusyLib.UI.Forms {
                     totalWidth = 300;
                 }
 
+                g.Dispose();
+                bitmap.Dispose();
                 bitmap = new Bitmap(totalWidth, totalHeight);
                 g = Graphics.FromImage(bitmap);
                 g.Clear(System.Drawing.Color.FromArgb(227, 239, 255));
@@ -2666,6 +2668,7 @@ namespace FreeBusyLib.UI.Forms {
                         g.DrawString("Tomorrow Morning", this.bodyFont, Brushes.Black, new Point(163, top));
                     }
                 }
+                g.Dispose();
             }
             catch (Exception ex) {
                 new ExceptionLogger(ex);
@@ -2713,6 +2716,8 @@ namespace FreeBusyLib.UI.Forms {
                     totalWidth = 300;
                 }
 
+                g.Dispose();
+                bitmap.Dispose();
                 bitmap = new Bitmap(totalWidth, totalHeight);
                 g = Graphics.FromImage(bitmap);
                 g.Clear(System.Drawing.Color.FromArgb(227, 239, 255));
@@ -2754,6 +2759,7 @@ namespace FreeBusyLib.UI.Forms {
                     g.DrawString("This Afternoon", this.bodyFont, Brushes.Black, new Point(40, top));
                     g.DrawString("Tomorrow Morning", this.bodyFont, Brushes.Black, new Point(163, top));
                 }
+                g.Dispose();
             }
             catch (Exception ex) {
                 new ExceptionLogger(ex);
@@ -2855,6 +2861,8 @@ namespace FreeBusyLib.UI.Forms {
                     Pen pen = new Pen(Color.DarkSlateGray, 1.25f);
                     g.FillPie(brush, 15, 25, 80, 80, -90.0f, (float)(minutes * 0.5));
                     g.DrawPie(pen, 15, 25, 80, 80, startAngle, 1f);
+                    brush.Dispose();
+                    pen.Dispose();
                 }
             }
             else {
@@ -2868,9 +2876,14 @@ namespace FreeBusyLib.UI.Forms {
                     // = 360 lands on 3 o'clock.
                     g.FillPie(brush, 15, 25, 80, 80, -90.0f, (float)((minutes - (12 * 60)) * 0.5));
                     g.DrawPie(pen, 15, 25, 80, 80, startAngle, 1f);
+                    brush.Dispose();
+                    pen.Dispose();
                 }
             }
 
+            g.Dispose();
+            bgImage.Dispose();
+            busyBrush.Dispose();
             return image;
         }
 

@@ -359,12 +359,14 @@ namespace FreeBusyLib.UI.Forms
                     case ServiceStatusCode.NetworkError:
                         MessageForm errorMessageForm = new MessageForm(Constants.MESSAGE_ERROR_SIGN_IN);
                         errorMessageForm.ShowDialog();
+                        errorMessageForm.Dispose();
                         break;
                     case ServiceStatusCode.InvalidUser:
                     // InvalidUser and any status not listed share the invalid-credentials message.
                     default:
                         MessageForm messageForm = new MessageForm(Constants.MESSAGE_SIGN_IN_INVALID);
                         messageForm.ShowDialog();
+                        messageForm.Dispose();
                         break;	
                 }
             }
@@ -374,6 +376,7 @@ namespace FreeBusyLib.UI.Forms
                 // network error and are also logged.
                 MessageForm errorMessageForm = new MessageForm(Constants.MESSAGE_ERROR_SIGN_IN);
                 errorMessageForm.ShowDialog();
+                errorMessageForm.Dispose();
                 ExceptionLogger e1 = new ExceptionLogger(ex);				
             }
             finally
@@ -417,6 +420,7 @@ namespace FreeBusyLib.UI.Forms
             {
                 MessageForm messageForm = new MessageForm(Constants.CANNOT_OPEN_BROWSER);
                 messageForm.ShowDialog();
+                messageForm.Dispose();
             }
         }
 

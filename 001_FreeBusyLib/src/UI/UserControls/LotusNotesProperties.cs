@@ -203,6 +203,7 @@ namespace FreeBusyLib.UI.UserControls
 			catch (Exception e) 
 			{
 				new ExceptionLogger(e);
+				retVal = e.Message;
 			} 
 			finally 
 			{

@@ -191,6 +191,7 @@ namespace FreeBusyLib.UI.UserControls
 			}
 			catch (Exception e) {
 				ExceptionLogger log = new ExceptionLogger(e);
+				message = e.Message;
 			}
 			finally {
 				ParentForm.Cursor = Cursors.Default;

@@ -129,6 +129,7 @@ namespace FreeBusyLib.UI.UserControls
             catch (Exception e)
             {
                 new ExceptionLogger(e);
+                valid = true;
             }
             finally
             {
