@@ -4,6 +4,7 @@
  */
 using System;
 using System.IO;
+using System.Xml.Serialization;
 using FreeBusyLib.Data;
 using FreeBusyLib.Service;
 using Xunit;
@@ -63,6 +64,9 @@ namespace ZalbeZa.Tests.Core
             store.User.Email = "me@example.com";
             store.User.Password = "secret";
             store.User.Validated = true;
+            var xml = new StringWriter();
+            new XmlSerializer(typeof(User)).Serialize(xml, store.User);
+            Assert.DoesNotContain("secret", xml.ToString()); // no plain password in the user's XML
             store.GroupCollection.GetDefualtProfile().ProfileMembers.Add(
                 new ProfileMember { FriendEmailAddress = "ann@example.com", UserEmailAddress = "me@example.com" });
             Assert.True(lds.IsDirty());

@@ -164,6 +164,7 @@ namespace FreeBusyLib.Data
 		/// <summary>
 		/// Encrypted Password
 		/// </summary>
+		[XmlIgnore()]
 		public string Password
 		{
 			get
