@@ -1,8 +1,10 @@
 /*
  * The contact groups' default group and client ids, the user store saved to ZalbeZaViewer.dat and
- * read back through LocalDataStorage (with the .bak fallback) and the user's service-level checks.
+ * read back through LocalDataStorage (with the .bak fallback), the user's service-level checks and
+ * what clones and copies of profiles and free/busy data keep.
  */
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Xml.Serialization;
 using FreeBusyLib.Data;
@@ -78,6 +80,22 @@ namespace ZalbeZa.Tests.Core
             Assert.Equal("secret", back.User.Password);
             Assert.True(back.ValidUser);
             Assert.NotNull(back.GroupCollection.GetProfileMember("ann@example.com", "me@example.com"));
+        }
+
+        [Fact]
+        public void ClonesAndCopiesKeepWorkHoursLocalHashAndRenderFlag()
+        {
+            var p = new UserProfile(1) { WorkDayStart = 540, WorkDayStop = 1020, WorkDays = new List<DayOfWeek> { DayOfWeek.Monday } };
+            var copy = new UserProfile(2);
+            copy.Copy(p);
+            foreach (UserProfile q in new[] { p.Clone(), copy })
+            {
+                Assert.Equal(new[] { 540, 1020 }, new[] { q.WorkDayStart, q.WorkDayStop });
+                Assert.Equal(DayOfWeek.Monday, Assert.Single(q.WorkDays));
+            }
+            FreeBusyData data = new FreeBusyData { FreeBusyHashLocal = "local", DoNotRenderEmptyData = true }.Clone();
+            Assert.Equal("local", data.FreeBusyHashLocal);
+            Assert.True(data.DoNotRenderEmptyData);
         }
 
         [Fact]

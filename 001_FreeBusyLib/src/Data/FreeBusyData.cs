@@ -422,6 +422,8 @@ namespace FreeBusyLib.Data
             result.Id = this.Id;
             result.SnapshotDate = this.SnapshotDate;
             result.FreeBusyHash = this.FreeBusyHash;
+            result.FreeBusyHashLocal = this.FreeBusyHashLocal;
+            result.DoNotRenderEmptyData = this.DoNotRenderEmptyData;
             result.RangeStart = this.RangeStart;
             result.RangeStop = this.RangeStop;
             if (this.FreeBusyBlocks != null)

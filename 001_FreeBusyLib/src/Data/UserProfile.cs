@@ -340,6 +340,9 @@ namespace FreeBusyLib.Data
       this.ProfileMembers = profile.ProfileMembers;
       this.IsDst = profile.IsDst;
       this.TimeZone = profile.TimeZone;
+      this.WorkDayStart = profile.WorkDayStart;
+      this.WorkDayStop = profile.WorkDayStop;
+      this.WorkDays = profile.WorkDays;
       this.BlocksChanged = profile.BlocksChanged;
       this.NeedsServerUpdate = profile.NeedsServerUpdate;
       this.Dirty = profile.Dirty;
@@ -352,7 +355,8 @@ namespace FreeBusyLib.Data
     public UserProfile Clone()
     {
       // The parameterless constructor leaves the collections null; below, each one is filled from
-      // the source collection's Clone, or with an empty collection when the source has none.
+      // the source collection's Clone, or with an empty collection when the source has none. A
+      // null WorkDays list stays null.
       UserProfile ret = new UserProfile();
       ret.Deleted = this.Deleted;
       ret.Name = this.Name;
@@ -361,6 +365,10 @@ namespace FreeBusyLib.Data
       ret.LastUpdatedDate = this.LastUpdatedDate;
       ret.IsDst = this.IsDst;
       ret.TimeZone = this.TimeZone;
+      ret.WorkDayStart = this.WorkDayStart;
+      ret.WorkDayStop = this.WorkDayStop;
+      if (this.WorkDays != null)
+        ret.WorkDays = new List<DayOfWeek>(this.WorkDays);
       if (this.ProfileMembers != null)
         ret.ProfileMembers = this.ProfileMembers.Clone();
       else
