@@ -110,6 +110,19 @@ namespace ZalbeZa.Tests.Core
         }
 
         [Fact]
+        public void GroupRecurrenceKeepsItsHourInTheUsersCalendar()
+        {
+            // the group keeps Tokyo time, the machine its own (any but Tokyo's): a 12:00 Tokyo lunch, once
+            var p = WorkProfile();
+            p.IsBasic = true;
+            p.TimeZone = TimeZoneInfo.GetTimeZoneInfo("Tokyo Standard Time").Index;
+            p.ProfileRecurrences.Add(new ProfileRecurrence { Start = Day.AddHours(12), Duration = 60, Interval = 1, Occurrences = 1 });
+            var local = TimeZoneInfo.GetTimeZoneInfo(System.TimeZone.CurrentTimeZone.StandardName);
+            var busy = p.GetUsersCalendar(local, Day.AddDays(-1), Day.AddDays(2), new FreeBusyBlockCollection());
+            Assert.Equal(TimeZoneInfo.ConvertTimeZoneToTimeZone(Day.AddHours(12), TimeZoneInfo.GetTimeZoneInfo(p.TimeZone), local), busy.Single().Start);
+        }
+
+        [Fact]
         public void NextAvailableTimeSkipsBackToBackBlocks()
         {
             // after a block covering now, a block starting where it ends extends the busy run:

@@ -774,10 +774,10 @@ namespace FreeBusyLib.Data
             //--------------------------------------------------------------
             //set timezones to local time
             workDayBlocks.SetToLocalTime();
-            // Work-day blocks were built in local terms, so they go from local to target, while
-            // recurrence blocks go from the profile zone.
+            // Work-day blocks were built in local terms, and the recurrence blocks were generated
+            // from recurrences already shifted to local, so both go from local to target.
             workDayBlocks.SetToTimeZone(localTimeZone, targetTimezone);
-            profileRecBlocks.SetToTimeZone(profileTimeZone, targetTimezone);
+            profileRecBlocks.SetToTimeZone(localTimeZone, targetTimezone);
             usersBlocks.SetToTimeZone(localTimeZone, targetTimezone);
             //--------------------------------------------------------------
             //Compile everything together
