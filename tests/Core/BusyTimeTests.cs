@@ -1,6 +1,7 @@
 /*
  * The busy-time rules: FreeBusyBlockCollection's union, compress, trim and clear range, a group's
- * (Profile's) busy time from its work days, hours and recurrences, and the next free window.
+ * (Profile's) busy time from its work days, hours and recurrences, a user profile's weekly blocks
+ * and the next free window.
  */
 using System;
 using System.Collections.Generic;
@@ -107,6 +108,17 @@ namespace ZalbeZa.Tests.Core
             var blocks = p.GetFreeBusyDataForRange(Day, Day.AddDays(2));
             Assert.Equal("0-9 12-13 17-33 36-37 41-48", Text(blocks));
             Assert.Equal(Day.AddHours(12), r.Start); // the recurrence is left in its own zone
+        }
+
+        [Fact]
+        public void ProfileBlocksSpillingInFromTheNeighbourDaysAreFreed()
+        {
+            // a Sunday window running past midnight and a Tuesday one starting before it, as an
+            // offset leaves them, both free part of Monday
+            var blocks = new ProfileBlockCollection();
+            blocks.Add(new ProfileBlock { ProfileDayOfWeekType = ProfileDayOfWeekType.Sunday, Start = 1380, Stop = 1500 });
+            blocks.Add(new ProfileBlock { ProfileDayOfWeekType = ProfileDayOfWeekType.Tuesday, Start = -60, Stop = 60 });
+            Assert.Equal("1-23", Text(blocks.GetFreeBusyBlocksForRange(Day, Day.AddDays(1))));
         }
 
         [Fact]

@@ -76,10 +76,10 @@ namespace FreeBusyLib.Data
 
 		private void ClearRangeForProfileBlock(FreeBusyBlockCollection retVal, ProfileBlock item, DateTime rangeStart, DateTime rangeStop)
 		{
-			// Starts at midnight of the first day, so windows earlier than rangeStart on that day
-			// are still cleared. A day that begins at or after rangeStop is never visited, so a
-			// rangeStop of exactly midnight leaves that day out.
-			for(DateTime checkDay = new DateTime(rangeStart.Year,rangeStart.Month,rangeStart.Day); checkDay < rangeStop; checkDay = checkDay.AddDays(1))
+			// Starts at midnight of the day before the first day and ends with the day after
+			// rangeStop's, so a window whose minutes run below zero or past 1440 from a day just
+			// outside the range still clears its part inside the range.
+			for(DateTime checkDay = new DateTime(rangeStart.Year,rangeStart.Month,rangeStart.Day).AddDays(-1); checkDay < rangeStop.AddDays(1); checkDay = checkDay.AddDays(1))
 			{
 				bool foundWeek = false;
 				// Week matches every day, WeekDays matches Monday to Friday and WeekEnd matches
