@@ -135,6 +135,13 @@ namespace ZalbeZa.Tests.Core
         }
 
         [Fact]
+        public void StoredGmtBusyTimeReachesTheStartOfTheLocalRange()
+        {
+            // no work hours, so the whole day is busy; fails only east of GMT (TZ=Asia/Tokyo)
+            Assert.Equal("0-24", Text(new UserProfile(1).GetUserProfileBlocks(Day, Day.AddDays(1), null)));
+        }
+
+        [Fact]
         public void NextAvailableTimeSkipsBackToBackBlocks()
         {
             // after a block covering now, a block starting where it ends extends the busy run:

@@ -614,15 +614,15 @@ namespace FreeBusyLib.Data
     }
 
     /// <summary>
-    /// Same GMT-to-local expansion as GetUsersCalendar, but it uses only the profile's own blocks,
-    /// has no target-zone step, and widens the range only past stop.
+    /// Same GMT-to-local expansion as GetUsersCalendar, but it uses only the profile's own blocks
+    /// and has no target-zone step.
     /// </summary>
     public FreeBusyBlockCollection GetUserProfileBlocks( DateTime start, DateTime stop, FreeBusyBlockCollection usersBlocks)
     {
       FreeBusyData freeBusy = new FreeBusyData();
       freeBusy.RangeStart = start;
       freeBusy.RangeStop = stop;
-      freeBusy.FreeBusyBlocks = ProfileBlocks.GetFreeBusyBlocksForRange(start, stop.AddDays(7));
+      freeBusy.FreeBusyBlocks = ProfileBlocks.GetFreeBusyBlocksForRange(start.AddDays(-7), stop.AddDays(7));
 
       // Adjust from DB from 24 hour time to 12:00 AM Start time.
       TimeZoneInfo localTimeZone = TimeZoneInfo.GetTimeZoneInfo(System.TimeZone.CurrentTimeZone.StandardName);
