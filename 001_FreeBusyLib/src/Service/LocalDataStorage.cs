@@ -80,7 +80,7 @@ namespace FreeBusyLib.Service
 
 		public void Save()
 		{
-			SaveDataObject(_dataStore);
+			SaveDataObject(DataStore);
 			SaveBackup();
 
 			DataStore.Saved();

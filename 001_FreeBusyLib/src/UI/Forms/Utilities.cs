@@ -104,7 +104,7 @@ namespace FreeBusyLib.UI.Forms
 				if(hours > 1)
 					text += "s";
 			}
-			else
+			else if(minutes != 0)
 			{
 				text = minutes.ToString("f0") + " minute";
 				if(minutes > 1)
