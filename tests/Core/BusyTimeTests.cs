@@ -1,6 +1,7 @@
 /*
  * The busy-time rules: FreeBusyBlockCollection's union, compress, trim and clear range, a group's
- * (Profile's) busy time from its work days, hours and recurrences, and the next free window.
+ * (Profile's) busy time from its work days, hours and recurrences, a user profile's weekly blocks
+ * and the next free window.
  */
 using System;
 using System.Collections.Generic;
@@ -107,6 +108,37 @@ namespace ZalbeZa.Tests.Core
             var blocks = p.GetFreeBusyDataForRange(Day, Day.AddDays(2));
             Assert.Equal("0-9 12-13 17-33 36-37 41-48", Text(blocks));
             Assert.Equal(Day.AddHours(12), r.Start); // the recurrence is left in its own zone
+        }
+
+        [Fact]
+        public void ProfileBlocksSpillingInFromTheNeighbourDaysAreFreed()
+        {
+            // a Sunday window running past midnight and a Tuesday one starting before it, as an
+            // offset leaves them, both free part of Monday
+            var blocks = new ProfileBlockCollection();
+            blocks.Add(new ProfileBlock { ProfileDayOfWeekType = ProfileDayOfWeekType.Sunday, Start = 1380, Stop = 1500 });
+            blocks.Add(new ProfileBlock { ProfileDayOfWeekType = ProfileDayOfWeekType.Tuesday, Start = -60, Stop = 60 });
+            Assert.Equal("1-23", Text(blocks.GetFreeBusyBlocksForRange(Day, Day.AddDays(1))));
+        }
+
+        [Fact]
+        public void GroupRecurrenceKeepsItsHourInTheUsersCalendar()
+        {
+            // the group keeps Tokyo time, the machine its own (any but Tokyo's): a 12:00 Tokyo lunch, once
+            var p = WorkProfile();
+            p.IsBasic = true;
+            p.TimeZone = TimeZoneInfo.GetTimeZoneInfo("Tokyo Standard Time").Index;
+            p.ProfileRecurrences.Add(new ProfileRecurrence { Start = Day.AddHours(12), Duration = 60, Interval = 1, Occurrences = 1 });
+            var local = TimeZoneInfo.GetTimeZoneInfo(System.TimeZone.CurrentTimeZone.StandardName);
+            var busy = p.GetUsersCalendar(local, Day.AddDays(-1), Day.AddDays(2), new FreeBusyBlockCollection());
+            Assert.Equal(TimeZoneInfo.ConvertTimeZoneToTimeZone(Day.AddHours(12), TimeZoneInfo.GetTimeZoneInfo(p.TimeZone), local), busy.Single().Start);
+        }
+
+        [Fact]
+        public void StoredGmtBusyTimeReachesTheStartOfTheLocalRange()
+        {
+            // no work hours, so the whole day is busy; fails only east of GMT (TZ=Asia/Tokyo)
+            Assert.Equal("0-24", Text(new UserProfile(1).GetUserProfileBlocks(Day, Day.AddDays(1), null)));
         }
 
         [Fact]
