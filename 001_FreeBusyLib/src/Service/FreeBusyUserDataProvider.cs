@@ -248,9 +248,6 @@ namespace FreeBusyLib.Service
             new AttendeeRequestedEventHandler(AttendeeRequested);
 
             _attendeeAdditionRequestForm = new AttendeeAdditionRequestForm(this);
-            // The handle is made here, on the UI thread, so InvokeRequired tells the worker's
-            // requests apart before the form was ever shown.
-            IntPtr requestFormHandle = _attendeeAdditionRequestForm.Handle;
 
             _bswt = new ZalbeZaWorkerThread(this, _attendeeUpdater);
             // The thread is created with default settings, so it is a foreground thread.
