@@ -57,6 +57,7 @@ namespace NorriTo
                     {
                         _zalbeZaAppPath = rkUserPath.GetValue("InstallationLocation",
                             string.Empty).ToString();
+                        rkUserPath.Close();
                     }
                 }
                 return _zalbeZaAppPath;
@@ -301,6 +302,7 @@ namespace NorriTo
             adminKey.SetValue("Read URL", fileName);
             // A value of 0 turns off Outlook's sign-up prompt for internet free/busy.
             adminKey.SetValue("ShowSignupAlert", 0);
+            adminKey.Close();
         }
 
         #endregion

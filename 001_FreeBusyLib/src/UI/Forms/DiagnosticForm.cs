@@ -327,6 +327,7 @@ namespace FreeBusyLib.UI.Forms
 				if(parentKey != null)
 				{
 					object installDirObj = parentKey.GetValue("InstallationLocation");
+					parentKey.Close();
 
 					if(installDirObj != null)
 					{
@@ -354,10 +355,14 @@ namespace FreeBusyLib.UI.Forms
 			try
 			{
 				RegistryKey parentKey = Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Office\\Outlook\\Addins\\NorriTo.AddinModule");
+				if(parentKey != null)
+					parentKey.Close();
 				parentKey = Registry.ClassesRoot.OpenSubKey("NorriTo.AddinModule\\CLSID");
 				string clsId = parentKey.GetValue("").ToString();
+				parentKey.Close();
 				parentKey = Registry.ClassesRoot.OpenSubKey("CLSID\\" + clsId + "\\InprocServer32");
 				string fullPath = parentKey.GetValue("").ToString();
+				parentKey.Close();
 				installDir = fullPath.Substring(0, fullPath.LastIndexOf("\\"));
 			}
 			catch(Exception ex)
@@ -378,6 +383,7 @@ namespace FreeBusyLib.UI.Forms
 			{
 				RegistryKey parentKey = Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Office\\Outlook\\Addins\\NorriTo.AddinModule");
 				object val = parentKey.GetValue("LoadBehavior");
+				parentKey.Close();
 
 				return val.ToString();
 			}
@@ -452,6 +458,7 @@ namespace FreeBusyLib.UI.Forms
 			{
 				return false;
 			}
+			parentKey.Close();
 
 			return true;
 		}
@@ -507,6 +514,23 @@ namespace FreeBusyLib.UI.Forms
 							{
 								str = "Windows XP";
 							}
+							break;
+						case 6:
+							switch(os.Version.Minor)
+							{
+								case 1:
+									str = "Windows 7";
+									break;
+								case 2:
+									str = "Windows 8";
+									break;
+								case 3:
+									str = "Windows 8.1";
+									break;
+							}
+							break;
+						case 10:
+							str = "Windows 10";
 							break;
 					}
 					break;
