@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace IcalendarSharp
 {
     /// <summary>
-    /// Defines a type whose value will be an IcalendarSharp recurrence string.
+    /// Defines a type whose value will be an iCalendar recurrence string.
     /// </summary>
     public class Recur
     {
@@ -30,7 +30,7 @@ namespace IcalendarSharp
         public enum Frequency
         {
             /// <summary>    
-            /// Few seconds or mor    
+            /// Few seconds or more    
             /// </summary>    
             Secondly,
 
