@@ -63,7 +63,7 @@ namespace NorriTo
                     catch (Exception ex)
                     {
                         // Only this item is skipped; the loop goes on with the rest.
-                        ExceptionLogger el = new ExceptionLogger(ex);
+                        new ExceptionLogger(ex);
                     }
                 }
                 _cal.FreeBusyData = fbd;
@@ -72,7 +72,7 @@ namespace NorriTo
             }
             catch (Exception ex)
             {
-                ExceptionLogger el = new ExceptionLogger(ex);
+                new ExceptionLogger(ex);
             }
         }
     }

@@ -145,11 +145,11 @@ namespace NorriTo
             }
             catch (Exception ex)
             {
-                ExceptionLogger el = new ExceptionLogger(ex);
+                new ExceptionLogger(ex);
             }
             catch
             {
-                ExceptionLogger el = new ExceptionLogger(new Exception("unknown"));
+                new ExceptionLogger(new Exception("unknown"));
             }
         }
         #endregion
@@ -173,11 +173,11 @@ namespace NorriTo
                         }
                         catch (Exception ex)
                         {
-                            ExceptionLogger el = new ExceptionLogger(ex);
+                            new ExceptionLogger(ex);
                         }
                         catch
                         {
-                            ExceptionLogger el = new ExceptionLogger(new Exception("Unknown Exception Iterating MAPI Folders in LoadCalendars()"));
+                            new ExceptionLogger(new Exception("Unknown Exception Iterating MAPI Folders in LoadCalendars()"));
                         }
                     }
                     finally
@@ -192,7 +192,7 @@ namespace NorriTo
                             }
                             catch
                             {
-                                ExceptionLogger el = new ExceptionLogger(new Exception("Exception Releasing COM Object in LoadCalendars()"));
+                                new ExceptionLogger(new Exception("Exception Releasing COM Object in LoadCalendars()"));
                             }
                         }
                     }
@@ -200,11 +200,11 @@ namespace NorriTo
             }
             catch (Exception ex)
             {
-                ExceptionLogger el = new ExceptionLogger(ex);
+                new ExceptionLogger(ex);
             }
             catch
             {
-                ExceptionLogger el = new ExceptionLogger(new Exception("Unknown Exception Type in LoadCalendars()"));
+                new ExceptionLogger(new Exception("Unknown Exception Type in LoadCalendars()"));
             }
             return calendars;
         }
@@ -232,11 +232,11 @@ namespace NorriTo
                         }
                         catch (Exception ex)
                         {
-                            ExceptionLogger el = new ExceptionLogger(ex);
+                            new ExceptionLogger(ex);
                         }
                         catch
                         {
-                            ExceptionLogger el = new ExceptionLogger(new Exception("Unknown Exception Iterating MAPI Folders in FindCalendars()"));
+                            new ExceptionLogger(new Exception("Unknown Exception Iterating MAPI Folders in FindCalendars()"));
                         }
                     }
                     finally
@@ -249,7 +249,7 @@ namespace NorriTo
                             }
                             catch
                             {
-                                ExceptionLogger el = new ExceptionLogger(new Exception("Exception Releasing COM Object in FindCalendars()"));
+                                new ExceptionLogger(new Exception("Exception Releasing COM Object in FindCalendars()"));
                             }
                         }
                     }
@@ -257,11 +257,11 @@ namespace NorriTo
             }
             catch (Exception ex)
             {
-                ExceptionLogger el = new ExceptionLogger(ex);
+                new ExceptionLogger(ex);
             }
             catch
             {
-                ExceptionLogger el = new ExceptionLogger(new Exception("Unknown Exception Type in FindCalendars()"));
+                new ExceptionLogger(new Exception("Unknown Exception Type in FindCalendars()"));
             }
         }
 
