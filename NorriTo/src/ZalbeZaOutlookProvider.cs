@@ -214,11 +214,11 @@ namespace NorriTo
         /// when it is itself a calendar, so calendars inside calendars are also collected. Each
         /// subfolder is released after its whole subtree has been visited.
         /// </summary>
-        private void FindCalendars(MAPIFolder mappiFolder, ref OutlookCalendarCollection col)
+        private void FindCalendars(MAPIFolder mapiFolder, ref OutlookCalendarCollection col)
         {
             try
             {
-                foreach (MAPIFolder f in mappiFolder.Folders)
+                foreach (MAPIFolder f in mapiFolder.Folders)
                 {
                     try
                     {
@@ -284,7 +284,7 @@ namespace NorriTo
         }
         #endregion
 
-        #region Public Methods
+        #region Free/Busy Registry Location
         private void SetFreeBusyRegistryLocation()
         {
             // Keeps the first two characters of the version, so "16.0…" gives "16" and the key
