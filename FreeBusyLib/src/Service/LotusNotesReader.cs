@@ -696,7 +696,7 @@ namespace FreeBusyLib.Service
             }
             catch (Exception e)
             {
-                ExceptionLogger logger = new ExceptionLogger(e);
+                new ExceptionLogger(e);
                 return null;
             }
         }
@@ -717,7 +717,7 @@ namespace FreeBusyLib.Service
             }
             catch (Exception e)
             {
-                ExceptionLogger logger = new ExceptionLogger(e);
+                new ExceptionLogger(e);
                 return null;
             }
         }
@@ -740,7 +740,7 @@ namespace FreeBusyLib.Service
             }
             catch (Exception e)
             {
-                ExceptionLogger logger = new ExceptionLogger(e);
+                new ExceptionLogger(e);
                 return null;
             }
         }
@@ -765,7 +765,7 @@ namespace FreeBusyLib.Service
             }
             catch (Exception e)
             {
-                ExceptionLogger logger = new ExceptionLogger(e);
+                new ExceptionLogger(e);
                 return null;
             }
         }
@@ -787,7 +787,7 @@ namespace FreeBusyLib.Service
             }
             catch (Exception e)
             {
-                ExceptionLogger logger = new ExceptionLogger(e);
+                new ExceptionLogger(e);
                 return null;
             }
         }
@@ -812,7 +812,7 @@ namespace FreeBusyLib.Service
             }
             catch (Exception e)
             {
-                ExceptionLogger logger = new ExceptionLogger(e);
+                new ExceptionLogger(e);
                 return false;
             }
         }
@@ -835,7 +835,7 @@ namespace FreeBusyLib.Service
             }
             catch (Exception e)
             {
-                ExceptionLogger logger = new ExceptionLogger(e);
+                new ExceptionLogger(e);
                 return null;
             }
         }
@@ -860,7 +860,7 @@ namespace FreeBusyLib.Service
             }
             catch (Exception e)
             {
-                ExceptionLogger logger = new ExceptionLogger(e);
+                new ExceptionLogger(e);
                 return null;
             }
         }
@@ -879,7 +879,7 @@ namespace FreeBusyLib.Service
             }
             catch (Exception e)
             {
-                ExceptionLogger logger = new ExceptionLogger(e);
+                new ExceptionLogger(e);
                 return -1;
             }
         }
@@ -901,7 +901,7 @@ namespace FreeBusyLib.Service
             }
             catch (Exception e)
             {
-                ExceptionLogger logger = new ExceptionLogger(e);
+                new ExceptionLogger(e);
                 return false;
             }
         }
@@ -923,7 +923,7 @@ namespace FreeBusyLib.Service
             }
             catch (Exception e)
             {
-                ExceptionLogger logger = new ExceptionLogger(e);
+                new ExceptionLogger(e);
                 return "";
             }
         }
@@ -948,7 +948,7 @@ namespace FreeBusyLib.Service
             }
             catch (Exception e)
             {
-                ExceptionLogger logger = new ExceptionLogger(e);
+                new ExceptionLogger(e);
                 return false;
             }
         }
@@ -974,7 +974,7 @@ namespace FreeBusyLib.Service
             }
             catch (Exception e)
             {
-                ExceptionLogger logger = new ExceptionLogger(e);
+                new ExceptionLogger(e);
                 return null;
             }
         }

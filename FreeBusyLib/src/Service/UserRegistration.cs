@@ -18,8 +18,8 @@ namespace FreeBusyLib.Service
 		{
 			try
 			{
-				Proxy.FreeBusyService s = new FreeBusyLib.Proxy.FreeBusyService();
-				Proxy.FreeBusyService s1 = new FreeBusyLib.Proxy.FreeBusyService();
+				new FreeBusyLib.Proxy.FreeBusyService();
+				new FreeBusyLib.Proxy.FreeBusyService();
 			}
 			catch(Exception e)
 			{
