@@ -38,9 +38,7 @@ namespace FreeBusyLib
         public static int ServiceTimeout()
         {
             // 20 seconds converts to 20000 milliseconds, computed on each call.
-            int ms = (int)TimeSpan.FromSeconds(20).TotalMilliseconds;
-
-            return ms;
+            return (int)TimeSpan.FromSeconds(20).TotalMilliseconds;
         }
 
     }

@@ -51,17 +51,13 @@ namespace FreeBusyLib.Service
 			{
 				fileName = Path.Combine(_dirName, _fileName);
 
-				UserDataStore ds = LoadDataObject(fileName);
-		
-				_dataStore = ds;
+				_dataStore = LoadDataObject(fileName);
 			}
 			catch(Exception e)
 			{
 				try
 				{
-					UserDataStore ds = LoadDataObject(fileName + ".bak");
-		
-					_dataStore = ds;
+					_dataStore = LoadDataObject(fileName + ".bak");
 
 					new ExceptionLogger(e);
 				}
@@ -100,8 +96,6 @@ namespace FreeBusyLib.Service
 				Directory.CreateDirectory(_dirName);
 			}
 
-			string fileName = Path.Combine(_dirName, _fileName);
-		
 			MemoryStream memStream = new MemoryStream();
 			
 			IFormatter formatter = new BinaryFormatter();
@@ -114,7 +108,6 @@ namespace FreeBusyLib.Service
 		private UserDataStore LoadDataObject(string fileName)
 		{
 			FileStream fs = null;
-			TextReader tr = null;
 
 			try
 			{																
@@ -135,11 +128,6 @@ namespace FreeBusyLib.Service
 			}
 			finally
 			{
-				if (tr != null)
-				{
-					tr.Close();
-				}
-
 				if (fs != null)
 				{
 					fs.Close();
