@@ -52,7 +52,7 @@ namespace FreeBusyLib.Util.Mail
                     MapiMailMessage.MAPIHelperInterop.MapiRecipDesc m = r.GetInteropRepresentation();
                     // fDeleteOld is false because freshly allocated memory holds no earlier
                     // structure to release.
-                    Marshal.StructureToPtr(m, (IntPtr)ptr, false);
+                    Marshal.StructureToPtr(m, ptr, false);
                     ptr += size;
                 }
             }
@@ -87,7 +87,7 @@ namespace FreeBusyLib.Util.Mail
                 IntPtr ptr = _handle;
                 for (int i = 0; i < _count; i++)
                 {
-                    Marshal.DestroyStructure((IntPtr)ptr, t);
+                    Marshal.DestroyStructure(ptr, t);
                     ptr += size;
                 }
                 Marshal.FreeHGlobal(_handle);
