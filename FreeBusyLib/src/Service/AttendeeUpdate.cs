@@ -796,18 +796,18 @@ namespace FreeBusyLib.Service
         {
             if (col != null)
             {
-                bool deletionOccurred = false;
+                bool updatesOccurred = false;
                 foreach (UserCalendar calendar in col)
                 {
-                    deletionOccurred |= AddOrUpdateUserCalendar(calendar);
+                    updatesOccurred |= AddOrUpdateUserCalendar(calendar);
                 }
 
                 // Deletion runs after the adds, so calendars just added from the reply are kept. A
                 // new local calendar whose reply carries its LocalId is first matched and given
                 // its server Id, then survives the deletion check.
-                bool updatesOccurred = ProcessUserCalendarDeletions(col);
+                bool deletionOccurred = ProcessUserCalendarDeletions(col);
 
-                if (deletionOccurred || updatesOccurred)
+                if (updatesOccurred || deletionOccurred)
                 {
                     DoUserCalendarUpdated();
                 }
