@@ -32,7 +32,7 @@ namespace FreeBusyLib.Service
         private GisForm _mainForm = null;
 
         protected Thread _workerThread = null;
-        protected ZalbeZaWorkerThread _bswt = null;
+        protected ZalbeZaWorkerThread _worker = null;
 
         /// <summary>
         /// These are static, so every instance shares them. Each StartProcessing call replaces them
@@ -191,7 +191,7 @@ namespace FreeBusyLib.Service
 
         public ZalbeZaWorkerThread ZalbeZaWorkerThread
         {
-            get { return _bswt; }
+            get { return _worker; }
         }
 
         public UserRegistration UserRegistration
@@ -249,9 +249,9 @@ namespace FreeBusyLib.Service
 
             _attendeeAdditionRequestForm = new AttendeeAdditionRequestForm(this);
 
-            _bswt = new ZalbeZaWorkerThread(this, _attendeeUpdater);
+            _worker = new ZalbeZaWorkerThread(this, _attendeeUpdater);
             // The thread is created with default settings, so it is a foreground thread.
-            _workerThread = new Thread(new ThreadStart(_bswt.ThreadStart));
+            _workerThread = new Thread(new ThreadStart(_worker.ThreadStart));
             _workerThread.Start();
         }
 
@@ -262,12 +262,12 @@ namespace FreeBusyLib.Service
         /// </summary>
         public void RestartProcessingIfNeeded()
         {
-            if (_bswt == null)
+            if (_worker == null)
             {
                 new ExceptionLogger(new Exception("Restarting Worker: thread was found null"));
                 RestartProcessing();
             }
-            else if (_bswt.IsWorking == false)
+            else if (_worker.IsWorking == false)
             {
                 new ExceptionLogger(new Exception("Restarting Worker: thread was found dead"));
                 RestartProcessing();
@@ -283,19 +283,19 @@ namespace FreeBusyLib.Service
         {
             try
             {
-                if (_bswt != null)
+                if (_worker != null)
                 {
-                    _bswt.Kill();
+                    _worker.Kill();
                     _workerThread.Interrupt();
-                    _bswt = null;
+                    _worker = null;
                 }
             }
             catch (Exception e) { new ExceptionLogger(e); }
 
             try
             {
-                _bswt = new ZalbeZaWorkerThread(this, _attendeeUpdater);
-                _workerThread = new Thread(new ThreadStart(_bswt.ThreadStart));
+                _worker = new ZalbeZaWorkerThread(this, _attendeeUpdater);
+                _workerThread = new Thread(new ThreadStart(_worker.ThreadStart));
                 _workerThread.Start();
             }
             catch (Exception e) { new ExceptionLogger(e); }
@@ -306,7 +306,7 @@ namespace FreeBusyLib.Service
         /// </summary>
         public void EndProcessing()
         {
-            this._bswt.Kill();
+            this._worker.Kill();
             _workerThread.Interrupt();
         }
 

@@ -42,11 +42,11 @@ namespace FreeBusyLib.Service
         /// Stamps _lastWork so that IsWorking reports true from construction until the loop has had
         /// two minutes to start.
         /// </summary>
-        public ZalbeZaWorkerThread(FreeBusyUserDataProvider snapshotProvider, AttendeeUpdate attendeeUpdater)
+        public ZalbeZaWorkerThread(FreeBusyUserDataProvider userDataProvider, AttendeeUpdate attendeeUpdater)
         {
             _lastWork = DateTime.Now;
             _run = true;
-            _userDataProvider = snapshotProvider;
+            _userDataProvider = userDataProvider;
             _attendeeUpdater = attendeeUpdater;
         }
 
