@@ -377,7 +377,7 @@ namespace FreeBusyLib.UI.Forms {
             }
 			catch (Exception exc) {
                 // Any failure while validating or saving is logged and reported to the user.
-                ExceptionLogger el = new ExceptionLogger(exc);
+                new ExceptionLogger(exc);
 				MessageForm mForm = new MessageForm("Unable to save at this time, please try again.");
 				mForm.ShowDialog();
 			}

@@ -183,7 +183,7 @@ namespace FreeBusyLib.UI.Forms
 			}
 			catch(Exception ex)
 			{
-				ExceptionLogger e1 = new ExceptionLogger(ex);
+				new ExceptionLogger(ex);
 			}
 		}
 		
@@ -212,7 +212,7 @@ namespace FreeBusyLib.UI.Forms
 			}
 			catch(Exception ex)
 			{
-				ExceptionLogger e1 = new ExceptionLogger(ex);
+				new ExceptionLogger(ex);
 			}
 		}
 
@@ -239,7 +239,7 @@ namespace FreeBusyLib.UI.Forms
 			}
 			catch(Exception ex)
 			{
-				ExceptionLogger e1 = new ExceptionLogger(ex);
+				new ExceptionLogger(ex);
 			}
 		}
 
@@ -254,7 +254,7 @@ namespace FreeBusyLib.UI.Forms
 			}
 			catch(Exception ex)
 			{
-				ExceptionLogger e1 = new ExceptionLogger(ex);
+				new ExceptionLogger(ex);
 			}
 		}
 		
@@ -269,7 +269,7 @@ namespace FreeBusyLib.UI.Forms
 			}
 			catch(Exception ex)
 			{
-				ExceptionLogger e1 = new ExceptionLogger(ex);
+				new ExceptionLogger(ex);
 			}
 		}
 		

@@ -162,7 +162,7 @@ namespace FreeBusyLib.UI.Forms
 			{
 				// The exception is logged through the ExceptionLogger constructor and swallowed,
 				// so the dialog still opens with a blank label.
-				ExceptionLogger exc = new ExceptionLogger(ex); 
+				new ExceptionLogger(ex); 
 			}
 		}
 		#endregion Form_Load
@@ -177,7 +177,7 @@ namespace FreeBusyLib.UI.Forms
 			}
 			catch(System.Exception ex)
 			{
-				ExceptionLogger exc = new ExceptionLogger(ex); 
+				new ExceptionLogger(ex); 
 			}
 		}
 		#endregion RejectButton_Click
@@ -193,7 +193,7 @@ namespace FreeBusyLib.UI.Forms
 			}
 			catch(System.Exception ex)
 			{
-				ExceptionLogger exc = new ExceptionLogger(ex); 
+				new ExceptionLogger(ex); 
 			}
 		}
 		#endregion CancelButton_Click

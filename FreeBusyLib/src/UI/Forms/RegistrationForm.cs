@@ -248,7 +248,7 @@ namespace FreeBusyLib.UI.Forms
             }
             catch (Exception ex)		
             {
-                ExceptionLogger e1 = new ExceptionLogger(ex);
+                new ExceptionLogger(ex);
             }
         }
 			
@@ -377,7 +377,7 @@ namespace FreeBusyLib.UI.Forms
                 MessageForm errorMessageForm = new MessageForm(Constants.MESSAGE_ERROR_SIGN_IN);
                 errorMessageForm.ShowDialog();
                 errorMessageForm.Dispose();
-                ExceptionLogger e1 = new ExceptionLogger(ex);				
+                new ExceptionLogger(ex);				
             }
             finally
             {

@@ -168,7 +168,7 @@ namespace FreeBusyLib.UI.UserControls
 			}
 			catch (System.Exception p) {
 				// Any failure is logged and the panel keeps its current selection.
-				ExceptionLogger log = new ExceptionLogger(p);
+				new ExceptionLogger(p);
 			}
 		}
 
@@ -190,7 +190,7 @@ namespace FreeBusyLib.UI.UserControls
 				}
 			}
 			catch (Exception e) {
-				ExceptionLogger log = new ExceptionLogger(e);
+				new ExceptionLogger(e);
 				message = e.Message;
 			}
 			finally {
