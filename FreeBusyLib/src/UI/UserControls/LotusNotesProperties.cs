@@ -152,9 +152,9 @@ namespace FreeBusyLib.UI.UserControls
 			// The server field is shown only while the server option is checked. Checking the
 			// local option unchecks it and raises RadioServer's CheckedChanged, which runs this
 			// again.
-			bool local = RadioServer.Checked;
-			labelMailServer.Visible = local;
-			TxtServer.Visible = local;
+			bool onServer = RadioServer.Checked;
+			labelMailServer.Visible = onServer;
+			TxtServer.Visible = onServer;
 		}
 
 		public override void SaveData()

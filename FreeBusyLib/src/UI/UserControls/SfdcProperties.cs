@@ -94,24 +94,24 @@ namespace FreeBusyLib.UI.UserControls
         }
 
         /// <summary>
-        /// Returns true only when no failure was recorded: the local 'valid' is set on each
+        /// Returns true only when no failure was recorded: the local 'invalid' is set on each
         /// failure, so the return value inverts it. The credential test runs even when a field was
         /// empty, and a non-null result from Test is shown to the user as the error message. The
         /// wait cursor is restored in the finally on every path.
         /// </summary>
         public override bool ValidateData(ErrorProvider errorProvider)
         {
-            bool valid = false;
+            bool invalid = false;
             try
             {
                 this.ParentForm.Cursor = Cursors.WaitCursor;                
                 if (!ValidateUserName(errorProvider))
                 {
-                    valid = true;
+                    invalid = true;
                 }
                 if (!ValidatePassword(errorProvider))
                 {
-                    valid = true;
+                    invalid = true;
                 }
 
                 // Tests the raw box text, while SaveSfdcData trims trailing white space before
@@ -123,20 +123,20 @@ namespace FreeBusyLib.UI.UserControls
                     MessageForm dialog = new MessageForm(test);
                     dialog.ShowDialog();
 
-                    valid = true;
+                    invalid = true;
                 }
             }
             catch (Exception e)
             {
                 new ExceptionLogger(e);
-                valid = true;
+                invalid = true;
             }
             finally
             {
                 this.ParentForm.Cursor = Cursors.Default;
             }
 
-            return (!valid);
+            return (!invalid);
         }
 
         /// <summary>
