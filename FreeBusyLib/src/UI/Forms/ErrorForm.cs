@@ -1,7 +1,7 @@
 /*
  * The message box for errors found by the background worker (the data concurrency error). It is
  * created and shown from the worker thread, so ShowDialog hands the dialog to the thread of the
- * program's first open form and waits there for the user, as the worker waited for it before.
+ * program's first open form and waits there for the user, while the worker waits for it to close.
  */
 using System;
 using System.Windows.Forms;
