@@ -57,9 +57,9 @@ namespace ZalbeZa.Tests.CalendarSources
 
             // Three opaque events in range over two pages of two; the transparent one and the one
             // 40 days back are left out.
-            Assert.Equal(new[] { 9, 13, 30 }, data.FreeBusyBlocks.Cast<FreeBusyBlock>()
+            Assert.Equal(new[] { 9, 13, 30 }, data.FreeBusyBlocks
                 .Select(b => (int)(b.Start - DateTime.Today).TotalHours).OrderBy(h => h));
-            Assert.Contains(data.FreeBusyBlocks.Cast<FreeBusyBlock>(),
+            Assert.Contains(data.FreeBusyBlocks,
                 b => b.Start == DateTime.Today.AddHours(13) && b.Stop == DateTime.Today.AddHours(14));
         }
 

@@ -53,7 +53,7 @@ namespace ZalbeZa.Tests.CalendarSources
 
         static int[] StartHours(FreeBusyData data)
         {
-            return data.FreeBusyBlocks.Cast<FreeBusyBlock>()
+            return data.FreeBusyBlocks
                 .Select(b => (int)(b.Start - DateTime.Today).TotalHours).OrderBy(h => h).ToArray();
         }
 
@@ -71,7 +71,7 @@ namespace ZalbeZa.Tests.CalendarSources
             FreeBusyData data = Provider().GetFreeBusyData(15);
 
             Assert.Equal(new[] { 9, 30 }, StartHours(data));
-            Assert.Contains(data.FreeBusyBlocks.Cast<FreeBusyBlock>(),
+            Assert.Contains(data.FreeBusyBlocks,
                 b => b.Start == DateTime.Today.AddHours(30) && b.Stop == DateTime.Today.AddHours(33));
         }
 
