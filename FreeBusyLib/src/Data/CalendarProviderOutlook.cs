@@ -69,7 +69,7 @@ namespace FreeBusyLib.Data
                     }
                     catch (Exception e)
                     {
-                        ExceptionLogger el = new ExceptionLogger(e);
+                        new ExceptionLogger(e);
                     }
                 }
 
@@ -116,7 +116,7 @@ namespace FreeBusyLib.Data
             }
             catch (Exception e)
             {
-                ExceptionLogger el = new ExceptionLogger(e);
+                new ExceptionLogger(e);
 
             }
 
@@ -139,7 +139,7 @@ namespace FreeBusyLib.Data
             }
             catch (Exception e)
             {
-                ExceptionLogger el = new ExceptionLogger(e);
+                new ExceptionLogger(e);
 
             }
 

@@ -89,7 +89,7 @@ namespace FreeBusyLib.Data
             }
             catch (Exception ex)
             {
-                ExceptionLogger ex1 = new ExceptionLogger(ex);
+                new ExceptionLogger(ex);
             }
             return null;
         }
