@@ -129,9 +129,6 @@ namespace FreeBusyLib.Data
     // Amount of Cache Time in minutes
     public override FreeBusyData GetFreeBusyData(int cacheMinutes)
     {
-      FreeBusyData cache = new FreeBusyData();
-      cache.FreeBusyBlocks = new FreeBusyBlockCollection();
-
       // Example: with cacheMinutes 15 and the last load at 10:00, a call at 10:15 reloads and a
       // call at 10:14 returns the cache.
       if (_dataCache == null || LastUpdate.AddMinutes(cacheMinutes) <= DateTime.Now)

@@ -95,8 +95,7 @@ namespace FreeBusyLib.Data
                 // with cacheMinutes 5 reloads from 10:05 on, and 0 reloads on every call.
                 if (_outlookData == null || this.LastUpdate.AddMinutes(cacheMinutes) <= System.DateTime.Now)
                 {
-                    OutlookData data = FreeBusyLib.Data.OutlookData.Load();
-                    _outlookData = data;
+                    _outlookData = FreeBusyLib.Data.OutlookData.Load();
                     LastUpdate = DateTime.Now;
                 }
                 if (_outlookData != null && _outlookData.Calendars != null && this.UserCalendar != null)
@@ -133,8 +132,7 @@ namespace FreeBusyLib.Data
             try
             {
                 // Replaces the shared data but leaves LastUpdate as it was.
-                OutlookData data = FreeBusyLib.Data.OutlookData.Load();
-                _outlookData = data;
+                _outlookData = FreeBusyLib.Data.OutlookData.Load();
                 return true;
             }
             catch (Exception e)

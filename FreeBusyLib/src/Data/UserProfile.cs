@@ -597,10 +597,9 @@ namespace FreeBusyLib.Data
       freeBusy.AdjustTime(universalTimeZone, localTimeZone, false);
       freeBusy.FreeBusyBlocks.Compress();
 
-      FreeBusyBlockCollection usersCalendar = usersBlocks;
       // The merge happens before any conversion to the target zone, so the profile's blocks and
       // the caller's blocks shift together.
-      freeBusy.FreeBusyBlocks = freeBusy.FreeBusyBlocks.Union(usersCalendar);
+      freeBusy.FreeBusyBlocks = freeBusy.FreeBusyBlocks.Union(usersBlocks);
 
       // Adjust from CurrentTimeZone to the Specified Timezon stored for this profile
       if (timeZone.Index != localTimeZone.Index)
