@@ -449,17 +449,17 @@ namespace FreeBusyLib.Data
             {
                 foreach (FreeBusyBlock item in this.FreeBusyBlocks)
                 {
-                    int perform = GetBlockViewerTimeOffset(systemInfo, controlInfo, adjustDaylightSavings, item.Start);
-                    int finish = GetBlockViewerTimeOffset(systemInfo, controlInfo, adjustDaylightSavings, item.Stop);
+                    int startOffset = GetBlockViewerTimeOffset(systemInfo, controlInfo, adjustDaylightSavings, item.Start);
+                    int stopOffset = GetBlockViewerTimeOffset(systemInfo, controlInfo, adjustDaylightSavings, item.Stop);
                     // MinValue and MaxValue are left as they are, since adding an offset to them
                     // could fall outside the DateTime range.
                     if (item.Start != DateTime.MinValue && item.Start != DateTime.MaxValue)
                     {
-                        item.Start = item.Start.AddMinutes(perform);
+                        item.Start = item.Start.AddMinutes(startOffset);
                     }
                     if (item.Stop != DateTime.MinValue && item.Stop != DateTime.MaxValue)
                     {
-                        item.Stop = item.Stop.AddMinutes(finish);
+                        item.Stop = item.Stop.AddMinutes(stopOffset);
                     }
                 }
             }
@@ -485,12 +485,12 @@ namespace FreeBusyLib.Data
             TimeSpan localBias = Util.Calendar.TimeZoneInfo.GetUtcOffsetFromLocal(utc, controlInfo);
             bool systemUsingDst = Util.Calendar.TimeZoneInfo.GetIsDalightSavingsFromUtc(utc, systemInfo);
             bool localUsingDst = Util.Calendar.TimeZoneInfo.GetIsDalightSavingsFromUtc(utc, controlInfo);
-            int alter = 0;
+            int daylightAdjustment = 0;
             if (!adjustDaylightSavings)
             {
-                if (localUsingDst) {alter += (int)controlInfo.DaylightBias.TotalMinutes;}
+                if (localUsingDst) {daylightAdjustment += (int)controlInfo.DaylightBias.TotalMinutes;}
             }
-            return((int)(-(systemBias.TotalMinutes - localBias.TotalMinutes)) + alter);
+            return((int)(-(systemBias.TotalMinutes - localBias.TotalMinutes)) + daylightAdjustment);
         }
 
         /// <summary>

@@ -23,12 +23,12 @@ namespace FreeBusyLib.Data
 
         // Public Methods (12)
 
-        public ProfileRecurrence Add(ProfileRecurrence activity)
+        public ProfileRecurrence Add(ProfileRecurrence recurrence)
         {
             // Returns the same item it appended, so a caller can add and configure it in one
             // expression.
-            base.Add(activity);
-            return activity;
+            base.Add(recurrence);
+            return recurrence;
         }
 
 

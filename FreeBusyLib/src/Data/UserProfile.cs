@@ -526,7 +526,7 @@ namespace FreeBusyLib.Data
       DateTime now = DateTime.Now;
       start = now;
       stop = DateTime.MaxValue;
-      bool marking = false;
+      bool startFound = false;
 
       UserProfile up = Clone();
 
@@ -545,11 +545,11 @@ namespace FreeBusyLib.Data
       }
       // Scans the merged blocks in collection order. Example with now 10:00 and busy blocks
       // 9:00–11:00 and 13:00–14:00: the first block straddles now, so start becomes 11:00 and
-      // marking is set, and the next block sets stop to 13:00. If the first block after now began
+      // startFound is set, and the next block sets stop to 13:00. If the first block after now began
       // at 12:00 instead, start would stay at now and stop would become 12:00.
       foreach (FreeBusyBlock fb in mergedMember)
       {
-        if (marking)
+        if (startFound)
         {
           stop = fb.Start;
           return;
@@ -561,7 +561,7 @@ namespace FreeBusyLib.Data
           if (fb.Start < now)
           {
             start = fb.Stop;
-            marking = true;
+            startFound = true;
           }
           else
           {
@@ -571,7 +571,7 @@ namespace FreeBusyLib.Data
         }
       }
 
-      // Reached when the scan ends while marking or finds no block after now, so stop keeps the
+      // Reached when the scan ends with startFound set or finds no block after now, so stop keeps the
       // range limit found above.
       return;
     }
