@@ -1671,7 +1671,6 @@ namespace FreeBusyLib.UI.Forms {
         /// </summary>
         public bool ShowSignIn() {
             try {
-                User user = this._userDataProvider.UserDataStore.User;
                 RegistrationForm registrationForm = new RegistrationForm(_userDataProvider);
                 DialogResult result = registrationForm.ShowDialog();
 
