@@ -439,8 +439,8 @@ namespace FreeBusyLib.UI.Forms {
         /// </summary>
         private ListViewItem GetListItem(ProfileMember member, ListView list) {
             foreach (ListViewItem item in list.Items) {
-                ProfileMember tm = (ProfileMember)item.Tag;
-                if (tm.IsMatch(member)) {
+                ProfileMember itemMember = (ProfileMember)item.Tag;
+                if (itemMember.IsMatch(member)) {
                     return item;
                 }
             }
@@ -452,8 +452,8 @@ namespace FreeBusyLib.UI.Forms {
         // and it can be shown based on its relationship status
         // then it returns true
         private bool IsMemberInGroup(ProfileMember member, Profile group) {
-            foreach (ProfileMember tm in group.ProfileMembers.ToArray()) {
-                if (tm.IsMatch(member) && CanShowAttendee(tm) == true) {
+            foreach (ProfileMember groupMember in group.ProfileMembers.ToArray()) {
+                if (groupMember.IsMatch(member) && CanShowAttendee(groupMember) == true) {
                     return true;
                 }
             }
@@ -619,8 +619,8 @@ namespace FreeBusyLib.UI.Forms {
                     bool found = false;
 
                     foreach (ListViewItem item in this.listViewCalendars.Items) {
-                        UserCalendar iCalendar = (UserCalendar)item.Tag;
-                        if (calendar.IsMatch(iCalendar)) {
+                        UserCalendar itemCalendar = (UserCalendar)item.Tag;
+                        if (calendar.IsMatch(itemCalendar)) {
                             SetCalendarListItemAttributes(calendar, item);
                             found = true;
                             break;
@@ -677,9 +677,9 @@ namespace FreeBusyLib.UI.Forms {
 
             foreach (ListViewItem item in this.listViewCalendars.Items) {
                 bool found = false;
-                UserCalendar iCalendar = (UserCalendar)item.Tag;
+                UserCalendar itemCalendar = (UserCalendar)item.Tag;
                 foreach (UserCalendar calendar in _userDataProvider.LocalDataStorage.DataStore.UserCalendarCollection.ToArray()) {
-                    if (calendar.IsMatch(iCalendar)) {
+                    if (calendar.IsMatch(itemCalendar)) {
                         if (!calendar.Deleted) {
                             SetCalendarListItemAttributes(calendar, item);
                             found = true;
@@ -1581,16 +1581,16 @@ namespace FreeBusyLib.UI.Forms {
                 if (group.IsBasic == true) {
                     GroupForm groupForm = new GroupForm(_userDataProvider, group);
 
-                    DialogResult goForm = groupForm.ShowDialog();
-                    if (goForm == DialogResult.OK) {
+                    DialogResult dlgResult = groupForm.ShowDialog();
+                    if (dlgResult == DialogResult.OK) {
                         this.InitGroupNav();
                     }
                     else {
-                        if (goForm == DialogResult.Cancel) {
+                        if (dlgResult == DialogResult.Cancel) {
                             return;
                         }
                         else {
-                            if (goForm == DialogResult.Abort) {
+                            if (dlgResult == DialogResult.Abort) {
                                 GroupConfigForm groupConfigForm = new GroupConfigForm(_userDataProvider, group, true, ultraCalendarLook1);
                                 if (groupConfigForm.ShowDialog() == DialogResult.OK) {
                                     this.InitGroupNav();
@@ -2145,16 +2145,16 @@ namespace FreeBusyLib.UI.Forms {
             if (list != null) {
                 foreach (ListViewItem item in list.Items) {
                     if (item.Tag != null) {
-                        ProfileMember mm = (ProfileMember)item.Tag;
+                        ProfileMember itemMember = (ProfileMember)item.Tag;
 
                         if (foundFirstOne == false) {
-                            if (MatchingMembers(mm, member)) {
+                            if (MatchingMembers(itemMember, member)) {
                                 this.SetProfileMemberListItemAttributes(member, item);
                                 foundFirstOne = true;
                             }
                         }
                         else {
-                            if (MatchingMembers(mm, member)) {
+                            if (MatchingMembers(itemMember, member)) {
                                 removeList.Add(item);
                             }
                         }
@@ -2181,8 +2181,8 @@ namespace FreeBusyLib.UI.Forms {
             if (list != null) {
                 foreach (ListViewItem item in list.Items) {
                     if (item.Tag != null) {
-                        ProfileMember mm = (ProfileMember)item.Tag;
-                        if (MatchingMembers(mm, member)) {
+                        ProfileMember itemMember = (ProfileMember)item.Tag;
+                        if (MatchingMembers(itemMember, member)) {
                             removeList.Add(item);
                         }
                     }
