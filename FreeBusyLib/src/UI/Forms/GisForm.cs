@@ -2643,7 +2643,7 @@ namespace FreeBusyLib.UI.Forms {
                     // lines (25) after it.
                     top += lineWidth / 3;
                     g.DrawString("Upcoming schedule", this.subHeaderFont, Brushes.Black, new Point(5, top));
-                    top += (int)((float)lineWidth * 1.5f);
+                    top += (int)(lineWidth * 1.5f);
 
                     // Before noon the clocks show this morning and this afternoon. From noon on,
                     // they show this afternoon and tomorrow morning.
@@ -2738,7 +2738,7 @@ namespace FreeBusyLib.UI.Forms {
 
                 top += lineWidth / 3;
                 g.DrawString("Upcoming schedule", this.subHeaderFont, Brushes.Black, new Point(5, top));
-                top += (int)((float)lineWidth * 1.5f);
+                top += (int)(lineWidth * 1.5f);
 
                 if (am) {
                     g.DrawImage(this.GetTipImage(calendar.FreeBusyBlocks, DateTime.Today, true), new Point(25, top));
