@@ -73,7 +73,7 @@ namespace FreeBusyLib.UI.Forms {
         /// <summary>
         /// Fonts used only when tooltip bitmaps are drawn: titleFont for the name line, bodyFont
         /// for detail lines and clock captions, subHeaderFont for the schedule heading. boldFont
-        /// and smallFont are not drawn with in the code shown.
+        /// and smallFont are not drawn with.
         /// </summary>
         private Font titleFont = new Font("Arial", 11.0f, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
         private Font bodyFont = new Font("Arial", 9.0f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
