@@ -73,7 +73,7 @@ namespace FreeBusyLib.UI.Forms {
         /// <summary>
         /// Fonts used only when tooltip bitmaps are drawn: titleFont for the name line, bodyFont
         /// for detail lines and clock captions, subHeaderFont for the schedule heading. boldFont
-        /// and smallFont are not drawn with in the code shown.
+        /// and smallFont are not drawn with.
         /// </summary>
         private Font titleFont = new Font("Arial", 11.0f, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
         private Font bodyFont = new Font("Arial", 9.0f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
@@ -439,8 +439,8 @@ namespace FreeBusyLib.UI.Forms {
         /// </summary>
         private ListViewItem GetListItem(ProfileMember member, ListView list) {
             foreach (ListViewItem item in list.Items) {
-                ProfileMember tm = (ProfileMember)item.Tag;
-                if (tm.IsMatch(member)) {
+                ProfileMember itemMember = (ProfileMember)item.Tag;
+                if (itemMember.IsMatch(member)) {
                     return item;
                 }
             }
@@ -452,8 +452,8 @@ namespace FreeBusyLib.UI.Forms {
         // and it can be shown based on its relationship status
         // then it returns true
         private bool IsMemberInGroup(ProfileMember member, Profile group) {
-            foreach (ProfileMember tm in group.ProfileMembers.ToArray()) {
-                if (tm.IsMatch(member) && CanShowAttendee(tm) == true) {
+            foreach (ProfileMember groupMember in group.ProfileMembers.ToArray()) {
+                if (groupMember.IsMatch(member) && CanShowAttendee(groupMember) == true) {
                     return true;
                 }
             }
@@ -619,8 +619,8 @@ namespace FreeBusyLib.UI.Forms {
                     bool found = false;
 
                     foreach (ListViewItem item in this.listViewCalendars.Items) {
-                        UserCalendar iCalendar = (UserCalendar)item.Tag;
-                        if (calendar.IsMatch(iCalendar)) {
+                        UserCalendar itemCalendar = (UserCalendar)item.Tag;
+                        if (calendar.IsMatch(itemCalendar)) {
                             SetCalendarListItemAttributes(calendar, item);
                             found = true;
                             break;
@@ -677,9 +677,9 @@ namespace FreeBusyLib.UI.Forms {
 
             foreach (ListViewItem item in this.listViewCalendars.Items) {
                 bool found = false;
-                UserCalendar iCalendar = (UserCalendar)item.Tag;
+                UserCalendar itemCalendar = (UserCalendar)item.Tag;
                 foreach (UserCalendar calendar in _userDataProvider.LocalDataStorage.DataStore.UserCalendarCollection.ToArray()) {
-                    if (calendar.IsMatch(iCalendar)) {
+                    if (calendar.IsMatch(itemCalendar)) {
                         if (!calendar.Deleted) {
                             SetCalendarListItemAttributes(calendar, item);
                             found = true;
@@ -1581,16 +1581,16 @@ namespace FreeBusyLib.UI.Forms {
                 if (group.IsBasic == true) {
                     GroupForm groupForm = new GroupForm(_userDataProvider, group);
 
-                    DialogResult goForm = groupForm.ShowDialog();
-                    if (goForm == DialogResult.OK) {
+                    DialogResult dlgResult = groupForm.ShowDialog();
+                    if (dlgResult == DialogResult.OK) {
                         this.InitGroupNav();
                     }
                     else {
-                        if (goForm == DialogResult.Cancel) {
+                        if (dlgResult == DialogResult.Cancel) {
                             return;
                         }
                         else {
-                            if (goForm == DialogResult.Abort) {
+                            if (dlgResult == DialogResult.Abort) {
                                 GroupConfigForm groupConfigForm = new GroupConfigForm(_userDataProvider, group, true, ultraCalendarLook1);
                                 if (groupConfigForm.ShowDialog() == DialogResult.OK) {
                                     this.InitGroupNav();
@@ -1671,7 +1671,6 @@ namespace FreeBusyLib.UI.Forms {
         /// </summary>
         public bool ShowSignIn() {
             try {
-                User user = this._userDataProvider.UserDataStore.User;
                 RegistrationForm registrationForm = new RegistrationForm(_userDataProvider);
                 DialogResult result = registrationForm.ShowDialog();
 
@@ -2146,16 +2145,16 @@ namespace FreeBusyLib.UI.Forms {
             if (list != null) {
                 foreach (ListViewItem item in list.Items) {
                     if (item.Tag != null) {
-                        ProfileMember mm = (ProfileMember)item.Tag;
+                        ProfileMember itemMember = (ProfileMember)item.Tag;
 
                         if (foundFirstOne == false) {
-                            if (MatchingMembers(mm, member)) {
+                            if (MatchingMembers(itemMember, member)) {
                                 this.SetProfileMemberListItemAttributes(member, item);
                                 foundFirstOne = true;
                             }
                         }
                         else {
-                            if (MatchingMembers(mm, member)) {
+                            if (MatchingMembers(itemMember, member)) {
                                 removeList.Add(item);
                             }
                         }
@@ -2182,8 +2181,8 @@ namespace FreeBusyLib.UI.Forms {
             if (list != null) {
                 foreach (ListViewItem item in list.Items) {
                     if (item.Tag != null) {
-                        ProfileMember mm = (ProfileMember)item.Tag;
-                        if (MatchingMembers(mm, member)) {
+                        ProfileMember itemMember = (ProfileMember)item.Tag;
+                        if (MatchingMembers(itemMember, member)) {
                             removeList.Add(item);
                         }
                     }
@@ -2644,7 +2643,7 @@ namespace FreeBusyLib.UI.Forms {
                     // lines (25) after it.
                     top += lineWidth / 3;
                     g.DrawString("Upcoming schedule", this.subHeaderFont, Brushes.Black, new Point(5, top));
-                    top += (int)((float)lineWidth * 1.5f);
+                    top += (int)(lineWidth * 1.5f);
 
                     // Before noon the clocks show this morning and this afternoon. From noon on,
                     // they show this afternoon and tomorrow morning.
@@ -2739,7 +2738,7 @@ namespace FreeBusyLib.UI.Forms {
 
                 top += lineWidth / 3;
                 g.DrawString("Upcoming schedule", this.subHeaderFont, Brushes.Black, new Point(5, top));
-                top += (int)((float)lineWidth * 1.5f);
+                top += (int)(lineWidth * 1.5f);
 
                 if (am) {
                     g.DrawImage(this.GetTipImage(calendar.FreeBusyBlocks, DateTime.Today, true), new Point(25, top));
